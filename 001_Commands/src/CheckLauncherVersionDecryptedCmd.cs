@@ -1,0 +1,18 @@
+using System.Net.Sockets;
+
+namespace Commands
+{
+    /// <summary>
+    /// Same payload as the base class but under its own command ID.
+    /// </summary>
+    public class CheckLauncherVersionDecryptedCmd : CheckLauncherVersionCmd
+    {
+        #region Constructors
+        public CheckLauncherVersionDecryptedCmd(string mail, string deviceID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CMD_CheckLauncherVersionDecrypted, mail, deviceID, localVersion, s, jg)
+        {
+            // Repeats what the base constructor already set; it has no extra effect.
+            LocalVersion = localVersion;
+        }
+        #endregion
+    }
+}

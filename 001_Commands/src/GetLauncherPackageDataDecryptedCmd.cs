@@ -1,0 +1,13 @@
+using System;
+using System.Net.Sockets;
+
+namespace Commands
+{
+    public class GetLauncherPackageDataDecryptedCmd : GetLauncherPackageDataCmd
+    {
+        /// <summary>
+        /// Reuses the launcher request under the decrypted command ID.
+        /// </summary>
+        public GetLauncherPackageDataDecryptedCmd(string mail, string deviceID, Socket s, System.Random jg) : base(Command.CMD_GetDecLauncherPackageData, mail, deviceID, s, jg) { }
+    }
+}

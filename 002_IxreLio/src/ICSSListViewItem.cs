@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace IxreLio;
+
+/// <summary>
+/// Separate type from GraphicsForControls.ICSSListViewItem; implementing one does not satisfy the
+/// other.
+/// </summary>
+public interface ICSSListViewItem
+{
+    int Height();
+    Control Control();
+}

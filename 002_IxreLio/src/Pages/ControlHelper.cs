@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace IxreLio.Pages
+{
+    public static class ControlHelper
+    {
+        /// <summary>
+        /// Standard Windows message that turns a window's redrawing on or off.
+        /// </summary>
+        private const int WM_SETREDRAW = 11;
+
+        [DllImport("user32.dll", EntryPoint = "SendMessageA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+        private static extern int SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
+
+        public static void SuspendDrawing(this Control target)
+        {
+            SendMessage(target.Handle, WM_SETREDRAW, 0, 0);
+        }
+
+        public static void ResumeDrawing(this Control target)
+        {
+            ResumeDrawing(target, true);
+        }
+
+        public static void ResumeDrawing(this Control target, bool redraw)
+        {
+            // Re-enabling does not repaint what changed meanwhile, hence the Refresh.
+            SendMessage(target.Handle, WM_SETREDRAW, 1, 0);
+            if (redraw)
+            {
+                target.Refresh();
+            }
+        }
+    }
+}

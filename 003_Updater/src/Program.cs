@@ -1,0 +1,108 @@
+using System.IO.Compression;
+
+namespace Updater;
+public static class Program
+{
+    static string[] filesToExclude = new string[] { "Settings.dormelia", "Updater." };
+    static string[] foldersToExclute = new string[] { "LiveriesCache" };
+    static void Main(string[] args)
+    {
+        if (args.Length < 1)
+            return;
+
+        bool success = false;
+        string tempFolder = AppDomain.CurrentDomain.BaseDirectory + "Temp";
+        try
+        {
+            Directory.CreateDirectory(tempFolder);
+            ZipFile.ExtractToDirectory(AppDomain.CurrentDomain.BaseDirectory + args[0], tempFolder);
+            success = true;
+        }
+        catch (Exception)
+        {
+            try
+            {
+                File.Delete(AppDomain.CurrentDomain.BaseDirectory + args[0]);
+            }
+            catch (Exception) {}
+        }
+        finally
+        {
+            try
+            { 
+                Directory.Delete(tempFolder, true);
+            }
+            catch (Exception){}
+
+        }
+
+        if (success)
+        {
+            bool retry = true;
+            int tries = 0;
+            while (retry)
+            {
+                try
+                {
+                    foreach (var folder in Directory.EnumerateDirectories(AppDomain.CurrentDomain.BaseDirectory))
+                    {
+                        bool exclude = true;
+                        foreach (var folderToEx in foldersToExclute)
+                        {
+                            if (folder == AppDomain.CurrentDomain.BaseDirectory + folderToEx)
+                            {
+                                exclude = false;
+                                break;
+                            }
+                        }
+                        if (exclude)
+                        {
+                            Directory.Delete(folder, true);
+                        }
+                    }
+
+                    foreach (var file in Directory.EnumerateFiles(AppDomain.CurrentDomain.BaseDirectory, "*.*", SearchOption.TopDirectoryOnly))
+                    {
+                        bool delete = true;
+                        if (Path.GetFileName(file).Contains(args[0]))
+                            delete = false;
+
+                        foreach (var fileEx in filesToExclude)
+                        {
+                            if (Path.GetFileName(file).Contains(fileEx))
+                            {
+                                delete = false;
+                                break;
+                            }
+                        }
+                        if(delete)
+                            File.Delete(file);
+                    }
+
+                    retry = false;
+                }
+                catch (Exception)
+                {
+                    tries++;
+                    if (tries > 100)
+                        return;
+
+                    Thread.Sleep(100);
+                }
+            }
+            try
+            {
+                ZipFile.ExtractToDirectory(AppDomain.CurrentDomain.BaseDirectory + args[0], AppDomain.CurrentDomain.BaseDirectory);
+                File.Delete(AppDomain.CurrentDomain.BaseDirectory + args[0]);
+            }catch(Exception){ }
+        }
+        
+        var launcher = new System.Diagnostics.ProcessStartInfo();
+        if (args.Length == 2)
+            launcher.Arguments = args[1];
+        if (!success)
+            launcher.Arguments += " update_failed";
+        launcher.FileName = AppDomain.CurrentDomain.BaseDirectory + "IxreLio.exe";
+        System.Diagnostics.Process.Start(launcher);
+    }
+}
