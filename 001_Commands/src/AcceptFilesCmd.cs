@@ -12,12 +12,12 @@ namespace Commands
         /// Constructs command
         /// </summary>
         /// <param name="mail">User e-mail</param>
-        public AcceptFilesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_AcceptReport, mail, deviceID, s, jg) { }
+        public AcceptFilesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.AcceptFiles, mail, deviceID, s, jg) { }
         /// <summary>
         /// Constructs command
         /// </summary>
         /// <param name="s">Socket</param>
-        public AcceptFilesCmd(Socket s) : base((Command)Command.CMD_AcceptReport, s) { }
+        public AcceptFilesCmd(Socket s) : base((Command)Command.AcceptFiles, s) { }
         /// <summary>
         /// Send command result
         /// </summary>

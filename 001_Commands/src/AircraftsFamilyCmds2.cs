@@ -38,11 +38,11 @@ namespace Commands
 
         public DownloadCoreCmd(string mail, string deviceID, SimType type, string family,
                               Socket s, Random jg) :
-                              base(Command.DownloadCoreData, mail, deviceID, type, family, s, jg)
+                              base(Command.DownloadCore, mail, deviceID, type, family, s, jg)
         { }
 
         // Only to send
-        protected DownloadCoreCmd(Socket s) : base(Command.DownloadCoreData, s)
+        protected DownloadCoreCmd(Socket s) : base(Command.DownloadCore, s)
         { }
 
         #endregion
@@ -57,11 +57,11 @@ namespace Commands
         /// </summary>
         public DownloadEfbCmd(string mail, string deviceID, SimType type,
                               Socket s, Random jg) :
-                              base(Command.DownloadEfbData, mail, deviceID, type, "", s, jg)
+                              base(Command.DownloadEfb, mail, deviceID, type, "", s, jg)
         { }
 
         // Only to send
-        protected DownloadEfbCmd(Socket s) : base(Command.DownloadEfbData, s)
+        protected DownloadEfbCmd(Socket s) : base(Command.DownloadEfb, s)
         { }
 
         #endregion

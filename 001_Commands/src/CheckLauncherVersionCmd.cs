@@ -9,7 +9,7 @@ namespace Commands
     public class CheckLauncherVersionCmd : CommandHeader
     {
         #region Constructors
-        public CheckLauncherVersionCmd(string mail, string deviceID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CMD_CheckLauncherVersion, mail, deviceID, s, jg)
+        public CheckLauncherVersionCmd(string mail, string deviceID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CheckLauncherVersion, mail, deviceID, s, jg)
         {
             LocalVersion = localVersion;
         }
@@ -21,7 +21,7 @@ namespace Commands
         /// The server-side constructor; EncryptDeviceID is taken from the caller and not from the
         /// stream.
         /// </summary>
-        protected CheckLauncherVersionCmd(Socket s, bool encryptedDeviceID) : base((Command)Command.CMD_CheckLauncherVersion, s) 
+        protected CheckLauncherVersionCmd(Socket s, bool encryptedDeviceID) : base((Command)Command.CheckLauncherVersion, s) 
         {
             LocalVersion = "";
             EncryptDeviceID = encryptedDeviceID;

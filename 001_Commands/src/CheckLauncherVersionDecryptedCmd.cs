@@ -8,7 +8,7 @@ namespace Commands
     public class CheckLauncherVersionDecryptedCmd : CheckLauncherVersionCmd
     {
         #region Constructors
-        public CheckLauncherVersionDecryptedCmd(string mail, string deviceID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CMD_CheckLauncherVersionDecrypted, mail, deviceID, localVersion, s, jg)
+        public CheckLauncherVersionDecryptedCmd(string mail, string deviceID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CheckLauncherVersion_Decrypted, mail, deviceID, localVersion, s, jg)
         {
             // Repeats what the base constructor already set; it has no extra effect.
             LocalVersion = localVersion;

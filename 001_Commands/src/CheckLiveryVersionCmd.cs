@@ -17,7 +17,7 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public CheckLiveryVersionCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CMD_CheckLiveryVersion, mail, deviceID, aircraftID, type, s, jg) 
+        public CheckLiveryVersionCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, string localVersion, Socket s, System.Random jg) : base((Command)Command.CheckLiveryVersion, mail, deviceID, aircraftID, type, s, jg) 
         {
             LocalVersion = localVersion;
             LiveryID = liveryID;
@@ -25,7 +25,7 @@ namespace Commands
         /// <summary>
         /// Empty contructor
         /// </summary>
-        protected CheckLiveryVersionCmd(Socket s) : base((Command)Command.CMD_CheckLiveryVersion, 0, s) 
+        protected CheckLiveryVersionCmd(Socket s) : base((Command)Command.CheckLiveryVersion, 0, s) 
         {
             LocalVersion = "";
             LiveryID = -1;

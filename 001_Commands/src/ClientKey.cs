@@ -65,7 +65,7 @@ namespace Commands
                 }
                 byte b = list[pos];
                 pos += b;
-                guid_str += Converter.Convert((byte)(b - const_shift)).ToString();
+                guid_str += Converter.Convert((byte)(b - const_shift), false, out _).ToString();
             }
             return new Guid(guid_str);
         }

@@ -8,8 +8,8 @@ namespace Commands
         /// <summary>
         /// The download itself is delegated to DownloadUtils over the same socket.
         /// </summary>
-        public DownloadLauncherCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_DownloadLauncher, mail, deviceID, s, jg) { }
-        public DownloadLauncherCmd(Socket s) : base((Command)Command.CMD_DownloadLauncher, s) { }
+        public DownloadLauncherCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.DownloadLauncher, mail, deviceID, s, jg) { }
+        public DownloadLauncherCmd(Socket s) : base((Command)Command.DownloadLauncher, s) { }
         #endregion
 
 

@@ -13,14 +13,14 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public DownloadLiveryCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, Socket s, System.Random jg) : base((Command)Command.CMD_DownloadLivery, mail, deviceID, aircraftID, type, s, jg) 
+        public DownloadLiveryCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, Socket s, System.Random jg) : base((Command)Command.DownloadLivery, mail, deviceID, aircraftID, type, s, jg) 
         {
             LiveryID = liveryID;
         }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        public DownloadLiveryCmd(Socket s) : base((Command)Command.CMD_GetAircrafts, 0, s) 
+        public DownloadLiveryCmd(Socket s) : base((Command)Command.DownloadLivery, 0, s) 
         {
             LiveryID = -1;
         }

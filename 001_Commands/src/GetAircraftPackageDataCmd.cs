@@ -11,11 +11,11 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetAircraftPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base((Command)Command.CMD_GetAircraftPackageData, mail, deviceID, aircraftID, type, s, jg) { }
+        public GetAircraftPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base((Command)Command.GetAircraftPackageData, mail, deviceID, aircraftID, type, s, jg) { }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        protected GetAircraftPackageDataCmd(Socket s) : base((Command)Command.CMD_GetAircraftPackageData, s) { }
+        protected GetAircraftPackageDataCmd(Socket s) : base((Command)Command.GetAircraftPackageData, s) { }
 
 
         /// <summary>

@@ -7,8 +7,8 @@ namespace Commands
         /// <summary>
         /// The family is always sent empty from this constructor.
         /// </summary>
-        public GetEfbPackageDataCmd(string mail, string deviceID, SimType type, Socket s, System.Random jg) : base((Command)Command.CMD_GetEfbPackageData, mail, deviceID, "", type, s, jg) { }
-        protected GetEfbPackageDataCmd(Socket s) : base((Command)Command.CMD_GetEfbPackageData, s) { }
+        public GetEfbPackageDataCmd(string mail, string deviceID, SimType type, Socket s, System.Random jg) : base((Command)Command.GetEfbPackageData, mail, deviceID, "", type, s, jg) { }
+        protected GetEfbPackageDataCmd(Socket s) : base((Command)Command.GetEfbPackageData, s) { }
 
 
         public override string Name()

@@ -11,11 +11,11 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetGsxPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base((Command)Command.CMD_GetGsxPackageData, mail, deviceID, aircraftID, type, s, jg) { }
+        public GetGsxPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base((Command)Command.GetGsxPackageData, mail, deviceID, aircraftID, type, s, jg) { }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        protected GetGsxPackageDataCmd(Socket s) : base((Command)Command.CMD_GetGsxPackageData, s) { }
+        protected GetGsxPackageDataCmd(Socket s) : base((Command)Command.GetGsxPackageData, s) { }
 
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Commands
         /// <param name="mail">E-mail of current user</param>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetIssueCategoriesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_GetIssueCategories, mail, deviceID, s, jg) { }
+        public GetIssueCategoriesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.GetIssueCategories, mail, deviceID, s, jg) { }
         /// <summary>
         /// Copy constructor
         /// </summary>
@@ -27,7 +27,7 @@ namespace Commands
         /// Command should be received already. Socket param is just used for load of the remaining parameters.
         /// </summary>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
-        public GetIssueCategoriesCmd(Socket s) : base(Command.CMD_GetIssueCategories, s) { }
+        public GetIssueCategoriesCmd(Socket s) : base(Command.GetIssueCategories, s) { }
         #endregion
         #region Methods
         /// <summary>

@@ -17,13 +17,13 @@ namespace Commands
         /// <param name="mail">E-mail of current user</param>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetKnownIssuesCmd(string mail, string deviceID, int aircraftID, int categoryID, Socket s, System.Random jg) : base((Command)Command.CMD_GetKnownIssues, mail, deviceID, aircraftID, categoryID, s, jg) { }
+        public GetKnownIssuesCmd(string mail, string deviceID, int aircraftID, int categoryID, Socket s, System.Random jg) : base((Command)Command.GetKnownIssues, mail, deviceID, aircraftID, categoryID, s, jg) { }
         /// <summary>
         /// Constructs a command object. This constructor should be used by the server when need to load command parameters.
         /// Command should be received already. Socket param is just used for load of the remaining parameters.
         /// </summary>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
-        protected GetKnownIssuesCmd(Socket s) : base(Command.CMD_GetKnownIssues, s) { }
+        protected GetKnownIssuesCmd(Socket s) : base(Command.GetKnownIssues, s) { }
         /// <summary>
         /// Copy constructor
         /// </summary>

@@ -5,14 +5,14 @@ namespace Commands
 {
     public class GetLauncherPackageDataCmd : GetPackageDataCmd
     {
-        public GetLauncherPackageDataCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_GetLauncherPackageData, mail, deviceID, 0, SimType.None, s, jg) { }
+        public GetLauncherPackageDataCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.GetLauncherPackageData, mail, deviceID, 0, SimType.None, s, jg) { }
 
         protected GetLauncherPackageDataCmd(Command cmd, string mail, string deviceID, Socket s, System.Random jg) : base(cmd, mail, deviceID, 0, SimType.None, s, jg) { }
 
         /// <summary>
         /// Server-side constructor; the flag is set by the caller, not read from the stream.
         /// </summary>
-        protected GetLauncherPackageDataCmd(Socket s, bool encryptedDeviceID) : base((Command)Command.CMD_GetLauncherPackageData, s) 
+        protected GetLauncherPackageDataCmd(Socket s, bool encryptedDeviceID) : base((Command)Command.GetLauncherPackageData, s) 
         {
             EncryptDeviceID = encryptedDeviceID;
         }

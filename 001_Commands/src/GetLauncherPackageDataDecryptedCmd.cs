@@ -8,6 +8,6 @@ namespace Commands
         /// <summary>
         /// Reuses the launcher request under the decrypted command ID.
         /// </summary>
-        public GetLauncherPackageDataDecryptedCmd(string mail, string deviceID, Socket s, System.Random jg) : base(Command.CMD_GetDecLauncherPackageData, mail, deviceID, s, jg) { }
+        public GetLauncherPackageDataDecryptedCmd(string mail, string deviceID, Socket s, System.Random jg) : base(Command.GetLauncherPackageData_Decrypted, mail, deviceID, s, jg) { }
     }
 }

@@ -16,11 +16,11 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetLiveriesForAircraftCmd(string mail, string deviceID, int aircraftID, Socket s, System.Random jg) : base((Command)Command.CMD_GetLiveriesForAircraft, mail, deviceID, aircraftID, SimType.None, s, jg) { }
+        public GetLiveriesForAircraftCmd(string mail, string deviceID, int aircraftID, Socket s, System.Random jg) : base((Command)Command.GetLiveriesForAircraft, mail, deviceID, aircraftID, SimType.None, s, jg) { }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        public GetLiveriesForAircraftCmd(Socket s) : base((Command)Command.CMD_GetLiveriesForAircraft, 0, s) { }
+        public GetLiveriesForAircraftCmd(Socket s) : base((Command)Command.GetLiveriesForAircraft, 0, s) { }
         /// <summary>
         /// Copy constructor
         /// </summary>

@@ -17,11 +17,11 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetLiveriesListCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base(Command.CMD_GetLiveriesList, mail, deviceID, aircraftID, type, s, jg) { }
+        public GetLiveriesListCmd(string mail, string deviceID, int aircraftID, SimType type, Socket s, System.Random jg) : base(Command.GetLiveriesList, mail, deviceID, aircraftID, type, s, jg) { }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        public GetLiveriesListCmd(Socket s) : base(Command.CMD_GetLiveriesList, 255, s) { }
+        public GetLiveriesListCmd(Socket s) : base(Command.GetLiveriesList, 255, s) { }
         /// <summary>
         /// Copy constructor
         /// </summary>

@@ -17,14 +17,14 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetLiveryCmd(string mail, string deviceID, int aircraftID, int liveryID, SimType type, Socket s, System.Random jg) : base((Command)Command.CMD_GetLivery, mail, deviceID, aircraftID, type, s, jg) 
+        public GetLiveryCmd(string mail, string deviceID, int aircraftID, int liveryID, SimType type, Socket s, System.Random jg) : base((Command)Command.GetLivery, mail, deviceID, aircraftID, type, s, jg) 
         {
             LiveryID = liveryID;
         }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        public GetLiveryCmd(Socket s) : base((Command)Command.CMD_GetLivery, 255, s) 
+        public GetLiveryCmd(Socket s) : base((Command)Command.GetLivery, 255, s) 
         {
             LiveryID = -1;
         }

@@ -11,14 +11,14 @@ namespace Commands
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="aircraftID">Aircraft ID</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetLiveryPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, Socket s, System.Random jg) : base((Command)Command.CMD_GetLiveryPackageData, mail, deviceID, aircraftID, type, s, jg) 
+        public GetLiveryPackageDataCmd(string mail, string deviceID, int aircraftID, SimType type, int liveryID, Socket s, System.Random jg) : base((Command)Command.GetLiveryPackageData, mail, deviceID, aircraftID, type, s, jg) 
         {
             LiveryID = liveryID;
         }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        public GetLiveryPackageDataCmd(Socket s) : base((Command)Command.CMD_GetLiveryPackageData, s) 
+        public GetLiveryPackageDataCmd(Socket s) : base((Command)Command.GetLiveryPackageData, s) 
         {
             LiveryID = -1;
         }

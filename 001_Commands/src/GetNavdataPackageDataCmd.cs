@@ -10,11 +10,11 @@ namespace Commands
         /// <param name="mail">E-mail of current user</param>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public GetNavdataPackageDataCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_GetNavdataPackageData, mail, deviceID, 0, SimType.None, s, jg) { }
+        public GetNavdataPackageDataCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.GetNavdataPackageData, mail, deviceID, 0, SimType.None, s, jg) { }
         /// <summary>
         /// Empty contructor
         /// </summary>
-        protected GetNavdataPackageDataCmd(Socket s) : base((Command)Command.CMD_GetNavdataPackageData, s) { }
+        protected GetNavdataPackageDataCmd(Socket s) : base((Command)Command.GetNavdataPackageData, s) { }
 
 
         /// <summary>

@@ -6,11 +6,11 @@ namespace Commands
     {
         public int AirlineID { get; private set; }
 
-        public GetSoundsPackageDataCmd(string mail, string deviceID, int airlineID, Socket s, System.Random jg) : base((Command)Command.CMD_GetSoundsPackageData, mail, deviceID, 0, SimType.None, s, jg) 
+        public GetSoundsPackageDataCmd(string mail, string deviceID, int airlineID, Socket s, System.Random jg) : base((Command)Command.GetSoundsPackageData, mail, deviceID, 0, SimType.None, s, jg) 
         {
             AirlineID = airlineID;
         }
-        protected GetSoundsPackageDataCmd(Socket s) : base((Command)Command.CMD_GetSoundsPackageData, s) { }
+        protected GetSoundsPackageDataCmd(Socket s) : base((Command)Command.GetSoundsPackageData, s) { }
 
 
         /// <summary>

@@ -7,8 +7,8 @@ namespace Commands
 {
     public class GetUserLicensesCmd : CommandHeader
     {
-        public GetUserLicensesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.CMD_GetUserLicenses, mail, deviceID, s, jg) { }
-        protected GetUserLicensesCmd(Socket s) : base((Command)Command.CMD_GetUserLicenses, s) { }
+        public GetUserLicensesCmd(string mail, string deviceID, Socket s, System.Random jg) : base((Command)Command.GetUserLicenses, mail, deviceID, s, jg) { }
+        protected GetUserLicensesCmd(Socket s) : base((Command)Command.GetUserLicenses, s) { }
         public GetUserLicensesCmd(GetUserLicensesCmd other, Socket s, System.Random jg) : base(other, s, jg) { }
 
         public AircraftManagementResult AMR()

@@ -8,15 +8,15 @@ namespace Commands
 	public class GetUserStatusCmd : UserManagementCommand
 	{
 		public  GetUserStatusCmd(string mail, string deviceID, Socket s, Random jg) :
-			base((Command)Commands.GetUserStatus, mail, deviceID, s, jg)
+			base(Command.GetUserStatus, mail, deviceID, s, jg)
 		{
 		}
 		public GetUserStatusCmd(Socket s) :
-			base((Command)Commands.GetUserStatus, s)
+			base(Command.GetUserStatus, s)
 		{
 		}
 		public GetUserStatusCmd(CommandHeader cmd, Socket s, Random jg) :
-			base((Command)Commands.GetUserStatus, cmd.Mail, cmd.DeviceID, s, jg)
+			base(Command.GetUserStatus, cmd.Mail, cmd.DeviceID, s, jg)
 		{
 			EncryptDeviceID = false;
 		}

@@ -17,17 +17,17 @@ namespace Commands
         }
         public StartFlightCmd(string mail, string deviceID, byte aircraftID, byte[] key,
             Socket s, Random jg) :
-            base((Command)Commands.StartFlight, mail, deviceID, aircraftID, s, jg)
+            base(Command.StartFlight, mail, deviceID, aircraftID, s, jg)
         {
             Key = key;
             
         }
         public StartFlightCmd(Socket s) :
-            base((Command)Commands.StartFlight, 0, s)
+            base(Command.StartFlight, 0, s)
         {            
         }
         public StartFlightCmd(StartFlightCmd cmd, Socket s) :
-            base((Command)Commands.StartFlight, 0, s)
+            base(Command.StartFlight, 0, s)
         {
             rawKey = cmd.rawKey;
             rawValue = cmd.rawValue;
@@ -39,8 +39,8 @@ namespace Commands
         public override void Send(bool immediately = true)
         {
             base.Send(false);
-            writer.Write(AircraftID);
             writer.Write(Key);
+            writer.Write(AircraftID);
             SendPacket();
         }
         public void RawLoad()

@@ -23,7 +23,7 @@ namespace Commands
         /// <param name="mail">E-mail of current user</param>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
         /// <param name="jg">Object used for generating job ids</param>
-        public UploadIssueCmd(string mail, string deviceID, int aircraftID, int categoryID, string description, List<IssueFile> files, Socket s, System.Random jg) : base((Command)Command.CMD_UploadIssue, mail, deviceID, aircraftID, categoryID, s, jg) 
+        public UploadIssueCmd(string mail, string deviceID, int aircraftID, int categoryID, string description, List<IssueFile> files, Socket s, System.Random jg) : base((Command)Command.UploadIssue, mail, deviceID, aircraftID, categoryID, s, jg) 
         { 
             Description = description;
             Files = files;
@@ -44,7 +44,7 @@ namespace Commands
         /// Command should be received already. Socket param is just used for load of the remaining parameters.
         /// </summary>
         /// <param name="s">Socket. After command is constructed socket will be unusable because it's used for receiving/sending data</param>
-        protected UploadIssueCmd(Socket s) : base(Command.CMD_UploadIssue, s) 
+        protected UploadIssueCmd(Socket s) : base(Command.UploadIssue, s) 
         { 
             Description = "";
             Storage = "";
