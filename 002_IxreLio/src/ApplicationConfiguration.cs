@@ -11,7 +11,9 @@ namespace IxreLio
 			// see https://aka.ms/applicationconfiguration.
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+#if NETCOREAPP
 			Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
 		}
 	}
 }

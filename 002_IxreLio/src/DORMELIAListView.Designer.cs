@@ -1,4 +1,4 @@
-namespace IxreLio
+namespace IxreLio.Controls
 {
 	partial class DORMELIAListView
 	{
@@ -28,8 +28,8 @@ namespace IxreLio
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.scrollBar = new IxreLio.RoundedPanel();
-			this.slider = new IxreLio.RoundedPanel();
+			this.scrollBar = new global::IxreLio.RoundedPanel();
+			this.slider = new global::IxreLio.RoundedPanel();
 			this.scrollBar.SuspendLayout();
 			this.SuspendLayout();
 			// 

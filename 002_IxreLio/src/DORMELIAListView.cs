@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Net.NetworkInformation;
 
-namespace IxreLio
+namespace IxreLio.Controls
 {
 	[ToolboxItem(true)]
 	public partial class DORMELIAListView : UserControl 
@@ -36,6 +36,32 @@ namespace IxreLio
 
 		private bool ScrollDownCHeckEnabled { get; set; }
 
+		[Browsable(true), Category("Scroll Bar Appearance"), DefaultValue(false)]
+		public bool AlwaysShowScrollBar { get; set; }
+		/// <summary>
+		/// Pixels one wheel notch scrolls; each further notch in the same direction within half
+		/// a second scrolls ScrollWheelGrow more.
+		/// </summary>
+		[Browsable(true), Category("Scroll Bar Appearance")]
+		public int MinScrollWheelLength { get; set; } = 1;
+		[Browsable(true), Category("Scroll Bar Appearance")]
+		public int ScrollWheelGrow { get; set; }
+		/// <summary>
+		/// No scrolling while the list is being filled.
+		/// </summary>
+		public bool ScrollLocked { get; set; }
+		private int m_wheelStep = 0;
+		private DateTime m_lastWheel = DateTime.MinValue;
+
+		/// <summary>
+		/// The width the items get: the client width less the scroll bar when it is shown.
+		/// </summary>
+		public int ActualWidth => ClientRectangle.Width - (scrollBar.Visible ? scrollBar.Width + ScrollBarRightShift : 0);
+
+		public int ItemsCount() => m_items.Count;
+
+		public ICSSListViewItem GetItem(int index) => m_items[index];
+
 		public delegate void _OnScrolledDown();
 		/// <summary>
 		/// An empty handler allows raising the event without a null check.
@@ -51,15 +77,19 @@ namespace IxreLio
 
 		private void DORMELIAListView_MouseWheel(object sender, MouseEventArgs e)
 		{
+			bool sameDirection = Math.Sign(e.Delta) == Math.Sign(m_wheelStep) && (DateTime.Now - m_lastWheel).TotalMilliseconds < 500;
+			int step = sameDirection ? Math.Abs(m_wheelStep) + ScrollWheelGrow : MinScrollWheelLength;
+			m_wheelStep = e.Delta < 0 ? -step : step;
+			m_lastWheel = DateTime.Now;
 			if (e.Delta < 0)
-				_ScrollDown(1);
+				_ScrollDown(step);
 			else
-				_ScrollUp(1); 
+				_ScrollUp(step); 
 		}
 
 		private void EnableScroll()
 		{
-			scrollBar.Visible = GetItemsHeight() > Height;
+			scrollBar.Visible = AlwaysShowScrollBar || GetItemsHeight() > Height;
 		}
 
 		private int GetItemsHeight()
@@ -109,7 +139,7 @@ namespace IxreLio
 				{
 					var c = i.Control();
 					if (c.Width == ClientRectangle.Width)
-						c.Width -= shift;
+						i.ShiftForSlider(c.Width - shift);
 				}
 			}
 
@@ -215,6 +245,8 @@ namespace IxreLio
 
 		private void _ScrollDown(int step, bool mouseMove = false)
 		{
+			if (ScrollLocked)
+				return;
 			var sBounds = slider.Bounds;
 			// The slider is a child of scrollBar, so its Y is offset by the bar's Y to compare
 			// with m_maxPos.
@@ -264,6 +296,8 @@ namespace IxreLio
 
 		private void _ScrollUp(int step, bool mouseMove = false)
 		{
+			if (ScrollLocked)
+				return;
 			var sBounds = slider.Bounds;
 
 			if(GetScrollUpperPos() + sBounds.Y + m_halfSlider <= m_minPos)

@@ -22,21 +22,21 @@ namespace IxreLio
 		{
 			Launcher.Settings.Log($"\n====Installing or updating some parts of aircraft {AC.Name}");
 
-			if (Chain.GetEfbStatus(AC) != DORMELIAUpdateChain.PackageStatus.Ok)
+			if (Chain.GetEfbStatus(AC) != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				Reset("EFB");
 				Launcher.Settings.Log("Installing EFB");
 				Launcher.UMC.InstallEfb(AC.Type, this);
 			}
 
-			if(Chain.GetCoreStatus(AC) != DORMELIAUpdateChain.PackageStatus.Ok)
+			if(Chain.GetCoreStatus(AC) != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				Reset("core");
 				Launcher.Settings.Log("Installing CORE");
 				Launcher.UMC.InstallCore(AC.Type, AC.FamilyName, this);
 			}
 
-			if (Chain.GetNavDataStatus(AC) != DORMELIAUpdateChain.PackageStatus.Ok)
+			if (Chain.GetNavDataStatus(AC) != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				Reset("NavData");
 				Launcher.Settings.Log("Installing NavData");
@@ -46,7 +46,7 @@ namespace IxreLio
 			// One call yields both the aircraft and GSX status; GSX is installed before the
 			// aircraft itself.
 			Chain.GetAircraftStatus(AC, out DORMELIAUpdateChain.PackageStatus ac, out DORMELIAUpdateChain.PackageStatus gsx);
-			if (gsx != DORMELIAUpdateChain.PackageStatus.Ok)
+			if (gsx != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				Reset("GSX");
 				Launcher.Settings.Log("Installing GSX");
@@ -55,7 +55,7 @@ namespace IxreLio
 
 			// Only the aircraft step catches exceptions; a failure in the EFB, core, NavData or
 			// GSX step propagates out of Install.
-			if(ac != DORMELIAUpdateChain.PackageStatus.Ok)
+			if(ac != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				try
 				{
@@ -104,7 +104,7 @@ namespace IxreLio
 			{
 			}
 
-			if (s != DORMELIAUpdateChain.PackageStatus.Ok)
+			if (s != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				Reset(Properties.Resources.Livery);
 				Launcher.UMC.InstallLivery(Folder, Type, LI, this);
@@ -175,7 +175,7 @@ namespace IxreLio
 							status += $", attempt {i}";
 						};
 						SetStatus(status);
-						Livery livery = Launcher.UMC.GetLivery( AircraftID, li.ID, SimType.P3DV4);
+						Livery livery = Launcher.UMC.GetLivery( AircraftID, li.ID, SimType.None);
 						li.Update(livery.Avatar, livery.Version);
 						_AddReceivedSize(1);
 						OnLiveryLoaded(li);

@@ -1,7 +1,7 @@
 using Commands;
 using System.Diagnostics;
 
-namespace IxreLio
+namespace IxreLio.DORMELIAUpdateChain
 {
     /// <summary>
     /// Status of one aircraft family. A single core module status is shared by every tracked

@@ -10,4 +10,8 @@ public interface ICSSListViewItem
 {
     int Height();
     Control Control();
+    /// <summary>
+    /// Narrows the item to the given width when the list shows its scroll bar.
+    /// </summary>
+    void ShiftForSlider(int width);
 }

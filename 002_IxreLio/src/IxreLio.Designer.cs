@@ -461,14 +461,14 @@ namespace IxreLio
                 dr = MessageBox.Show(Properties.Resources.HardwareChangeDetected, Properties.Resources.IxreLio, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dr != DialogResult.Yes)
                 throw new Exception(UMC.CurrentRegStatus.ToString());
-            UMC.UpdateUser(RegistrationStatus.Waiting, mail);
+            UMC.UpdateUser(RegistrationStatus.InvalidHardware, mail);
         }
         private void CheckUserStatus(SplashScreen splashScreen = null)
         {
             UMC.QueryUserStatus();
-            if (UMC.CurrentRegStatus != RegistrationStatus.Waiting)
+            if (UMC.CurrentRegStatus != RegistrationStatus.InvalidHardware)
                 return;
-            if(UMC.GetUserStatus(Settings.User, Settings.SysInfo.Deprecated_GetSuitableDeviceID()) == RegistrationStatus.Active)
+            if(UMC.GetUserStatus(Settings.User, Settings.SysInfo.GetSuitableDeviceID()) == RegistrationStatus.Registered)
                 UMC.UpdateDeprecatedHardware(); // This method quietly sets a new hardware id to the Active user
             else
                 UpdateHardware(Settings.User, splashScreen);
@@ -505,8 +505,8 @@ namespace IxreLio
                     // Check that the hardware id didn't change
                     CheckUserStatus(splashScreen);
 
-                    if (splashScreen != null && !Settings.UpdateFailed && UMC.CheckLauncherVersion() == LauncherCheckResult.Update)
-                        return LauncherCheckResult.Update;
+                    if (splashScreen != null && !Settings.UpdateFailed && UMC.CheckLauncherVersion() == LauncherCheckResult.NewLauncherAvailable)
+                        return LauncherCheckResult.NewLauncherAvailable;
 
                     // Now, when we are done with the registration, user info and the launcher version, let's go to work!
                     Status = _Status.UnableToCollectData;
@@ -516,7 +516,7 @@ namespace IxreLio
                     if(splashScreen != null) splashScreen.SetStatus(Properties.Resources.CollectingAllAircraftData);
                     List<LiveryBase> liveries = new List<LiveryBase>();
                     List<AirlineSounds> soundItems = new List<AirlineSounds>();
-                    AircraftDataCollectionResult dcr = AircraftDataCollectionResult.Success;
+                    AircraftDataCollectionResult dcr = AircraftDataCollectionResult.Collected;
                     for(; ;)
                     {
                         try
@@ -534,7 +534,7 @@ namespace IxreLio
                             System.Threading.Thread.Sleep(_sleepTime);
                         }
                     }
-                    if(dcr == AircraftDataCollectionResult.Fallback)
+                    if(dcr == AircraftDataCollectionResult.LiveriesCollectionFailed)
                     {
                         liveries.Clear();
                         foreach (Aircraft a in Aircrafts)
@@ -594,9 +594,9 @@ namespace IxreLio
                 }
                 catch (Exception x)
                 {
-                    if (UMC.CurrentConfStatus != ConfirmationStatus.Pending)
+                    if (UMC.CurrentConfStatus != ConfirmationStatus.Waiting)
                     {
-                        if (UMC.CurrentRegStatus == RegistrationStatus.Active)
+                        if (UMC.CurrentRegStatus == RegistrationStatus.Registered)
                         {
                             if (splashScreen != null)
                                 splashScreen.Error(Properties.Resources.UnexpectedError + ":\n" + x.Message);
@@ -623,7 +623,7 @@ namespace IxreLio
             }
             else
                 Status = _Status.Ready;
-            return LauncherCheckResult.LauncherIsOk;
+            return LauncherCheckResult.OK;
         }
 
         private void CloseLauncher()

@@ -219,7 +219,7 @@ namespace IxreLio
             btnAccount.Location = p;
 
             lLauncherVersion.Text = Properties.Resources.LauncherVersion + Settings.LauncherVersion;
-            if (Settings.WorkModel == WorkModel.Development)
+            if (Settings.WorkModel == WorkModel.Internal)
                 lLauncherVersion.Text += " INT. VER.";
             p.X = btnAccount.Location.X + (btnAccount.Width - lLauncherVersion.Width) / 2;
             p.Y = (panBottom.Height - lLauncherVersion.Height) / 2;

@@ -129,7 +129,7 @@ namespace IxreLio
             // Runs before the status check because every later call talks to the selected server.
             Settings.Server.Check(Settings.User, Settings.SysInfo.MACAddress, UMC.JunkGenerator);
             splashScreen.SetStatus(Properties.Resources.CheckingStatus);
-            if (CheckSystemStatus(splashScreen) == LauncherCheckResult.Update)
+            if (CheckSystemStatus(splashScreen) == LauncherCheckResult.NewLauncherAvailable)
             {
                 splashScreen.SetStatus(Properties.Resources.UpdatingLauncher);
                 DownloadLauncher();
@@ -148,7 +148,7 @@ namespace IxreLio
                 return;
             }
             // Without an active registration only the account page is usable.
-            if (UMC.CurrentRegStatus == RegistrationStatus.Active)
+            if (UMC.CurrentRegStatus == RegistrationStatus.Registered)
                 btnStore.Press();
             else
             {
@@ -185,7 +185,7 @@ namespace IxreLio
         {
             while (true)
             {
-                Settings.Notification notification = (Settings.Notification) WaitHandle.WaitAny(IxreLio.Settings.NotificationEvents);
+                Settings.Notification notification = (Settings.Notification) WaitHandle.WaitAny(global::IxreLio.Settings.NotificationEvents);
                 switch (notification)
                 {
                     case Settings.Notification.Quit:
@@ -217,7 +217,7 @@ namespace IxreLio
             if (m_firstCall)
             {
                 m_firstCall = false;
-                if(Settings != null && UMC.CurrentRegStatus == RegistrationStatus.Active)
+                if(Settings != null && UMC.CurrentRegStatus == RegistrationStatus.Registered)
                     value = !Settings.FromMSFS;
             }
             base.SetVisibleCore(value);
@@ -354,8 +354,8 @@ namespace IxreLio
             // Any type other than the three listed, including unknown values, reads as expired.
             return lt switch
             {
-                LicenseType.Monthly => Properties.Resources.LicMonth,
-                LicenseType.Yearly => Properties.Resources.LicYear,
+                LicenseType.Month => Properties.Resources.LicMonth,
+                LicenseType.Year => Properties.Resources.LicYear,
                 LicenseType.Infinite => Properties.Resources.LicInfinite,
                 _ => Properties.Resources.Expired,
             };

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace IxreLio
+namespace IxreLio.DORMELIASettings
 {
     /// <summary>
     /// Logs timestamped lines to IxreLio_Log.txt in the given folder, replacing any earlier file.

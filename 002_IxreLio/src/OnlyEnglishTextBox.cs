@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
-namespace IxreLio
+namespace IxreLio.Controls
 {
     /// <summary>
     /// Text box that accepts only letters, digits, whitespace, backspace and the punctuation listed

@@ -1,6 +1,6 @@
 using Commands;
 
-namespace IxreLio
+namespace IxreLio.DORMELIAUpdateChain
 {
     public class PackageLog
     {

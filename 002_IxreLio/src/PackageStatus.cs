@@ -1,4 +1,4 @@
-namespace IxreLio
+namespace IxreLio.DORMELIAUpdateChain
 {
     public enum PackageStatus
     {

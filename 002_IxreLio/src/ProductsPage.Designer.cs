@@ -1,3 +1,5 @@
+using IxreLio.Controls;
+
 namespace IxreLio
 {
     partial class ProductsPage

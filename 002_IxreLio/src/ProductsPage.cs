@@ -1,4 +1,6 @@
 using Commands;
+using IxreLio.Controls;
+using IxreLio.Pages;
 using IxreLio.Properties;
 using System;
 using System.Collections.Generic;
@@ -164,16 +166,19 @@ namespace IxreLio
                 {
                     // Liveries are loaded only for licensed, installed aircraft. Other products in
                     // the list get only the placeholder livery.
-                    if (ac.License != LicenseType.None)
+                    if (ac.License.Type != LicenseType.None)
                         if (Launcher.IsAircraftInstalled(ac))
                         {
                             AircraftLiveries aircraftLiveries = new AircraftLiveries(ac);
-                            Launcher.UMC.GetLiveries(ac.ID, ac.Type, aircraftLiveries.Liveries);
+                            var descriptions = new List<LiveryDescription>();
+                            Launcher.UMC.GetLiveriesList(ac.ID, ac.Type, descriptions);
+                            foreach (LiveryDescription ld in descriptions)
+                                aircraftLiveries.Liveries.Add(Launcher.UMC.GetLivery(ac.ID, ld.ID, ac.Type));
                             Liveries.Add(aircraftLiveries);
                         }
                 }
                 // select the item at index 0
-                cbProduct.AddItem(new CBSimStringItem(SimType.P3Dv4, Resources.SelectProduct, -1));
+                cbProduct.AddItem(new CBSimStringItem(SimType.None, Resources.SelectProduct, -1));
                 // The placeholder product has ID -1.
                 cbProduct.SelectItem(0);
                 foreach (Aircraft ac in Launcher.SimAircrafts)
@@ -204,7 +209,7 @@ namespace IxreLio
             Aircraft ac = Launcher.FindAircraft(li.AircraftID, type);
             if (ac == null)
                 return "";
-            SimRelatedInfo info = Launcher.Settings.SysInfo.Get(ac.Type);
+            MSFS info = Launcher.Settings.SysInfo.Get(ac.Type);
             // Folder name is the aircraft name plus the livery name with spaces turned into
             // hyphens, so "Blue Sky" becomes "...-Blue-Sky" under the sim's Community folder.
             return info.Community + "\\" + Launcher.GetBoeingAircraftName(ac) + "-" + li.Name.Replace(' ', '-');
@@ -219,7 +224,7 @@ namespace IxreLio
                     return;
                 _ = (CBSimStringItem)cbProduct.SelectedItem;
                 string InstallationFolder = GetInstallationFolder(item.Livery, item.Type);
-                new LiveryDownloadProgress(Launcher, InstallationFolder, item.Livery, item.Type).Start();
+                new LiveryDownloadProgress(Launcher, InstallationFolder, new DORMELIAUpdateChain.LiveryCacheItem(item.Livery), item.Type).Start();
             }
             catch (Exception e)
             {

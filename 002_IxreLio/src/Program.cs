@@ -113,8 +113,8 @@ namespace IxreLio
                     RemoveStartMenuShortcut();
                     // If clearing the 2020 settings throws, the 2024 clear is skipped and only the
                     // message is logged.
-                    settings.Clear(settings.SysInfo.Get(SimType.Msfs2020));
-                    settings.Clear(settings.SysInfo.Get(SimType.Msfs2024));
+                    settings.Clear(settings.SysInfo.Get(SimType.MSFS2020));
+                    settings.Clear(settings.SysInfo.Get(SimType.MSFS2024));
                 }
                 catch (Exception ex)
                 {
@@ -126,8 +126,8 @@ namespace IxreLio
 
             // Add-on hooks for both simulators are checked on normal and install runs. Uninstall
             // returns before reaching this.
-            settings.CheckMSFSExeAddon(settings.SysInfo.Get(SimType.Msfs2020));
-            settings.CheckMSFSExeAddon(settings.SysInfo.Get(SimType.Msfs2024));
+            settings.CheckMSFSExeAddon(settings.SysInfo.Get(SimType.MSFS2020));
+            settings.CheckMSFSExeAddon(settings.SysInfo.Get(SimType.MSFS2024));
 
             if (settings.Install)
             {
@@ -171,7 +171,7 @@ namespace IxreLio
 
             // The main form runs only when loading left no pending status, such as a required
             // update.
-            if (app.Status == IxreLio._Status.None)
+            if (app.Status == IxreLio._Status.Ready)
             {
                 try
                 {

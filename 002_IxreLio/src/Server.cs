@@ -178,7 +178,7 @@ public class Server
                 AcceptFilesCmd cmd = new AcceptFilesCmd(user, device, s, commandHashRnd);
                 cmd.Send(true);
 
-                AcceptFiles = (cmd.Get() == AcceptFilesResult.Confirmed);
+                AcceptFiles = (cmd.Get() == AcceptFilesResult.Yes);
             }
             catch (Exception)
             {

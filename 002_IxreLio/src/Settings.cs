@@ -81,7 +81,7 @@ namespace IxreLio
         const string CMD_Uninstall = "/uninstall";
         const string CMD_UpdateFailed = "update_failed";
 
-        public WorkModel WorkModel => WorkModel.Production;
+        public WorkModel WorkModel => WorkModel.Public;
         public string Docs => _docs;
 
         public string DORMELIABoeingPrefix { get { return  _dormelia_boeing_prefix; } }

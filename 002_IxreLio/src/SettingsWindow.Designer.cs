@@ -19,7 +19,7 @@ namespace IxreLio
             InitializeComponent();
             Launcher = launcher;
             panTitle.MainWindow = this;
-            panTitle.SetCaption(Resources.DORMELIASettings, IxreLio.Controls.DORMELIAFonts.TitleBar);
+            panTitle.SetCaption(Resources.DORMELIASettings, global::IxreLio.Controls.DORMELIAFonts.TitleBar);
             BackColor = DORMELIASettings.AppearanceSettings.MainColor;
             cbShowChanges.Checked = Launcher.Settings.BehaviorSettings.ShowChangesAndIssues;
         }

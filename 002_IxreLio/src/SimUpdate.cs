@@ -4,7 +4,7 @@ using System.IO;
 using static IxreLio.Settings;
 using Commands;
 
-namespace IxreLio
+namespace IxreLio.DORMELIAUpdateChain
 {
     /// <summary>
     /// Install and update state for one simulator: the shared core (Efb), navigation data, and

@@ -58,21 +58,21 @@ namespace IxreLio
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.cbCategoreis = new IxreLio.FlatComboBox();
-            this.tbDescription = new IxreLio.Controls.OnlyEnglishTextBox();
+            this.cbCategoreis = new global::IxreLio.FlatComboBox();
+            this.tbDescription = new global::IxreLio.Controls.OnlyEnglishTextBox();
             this.lFiles = new System.Windows.Forms.Label();
             this.tbFiles = new System.Windows.Forms.TextBox();
-            this.btnAdd = new IxreLio.Controls.ImageButton();
-            this.btnSubmit = new IxreLio.Controls.FlatButton();
-            this.clvKnownIssues = new IxreLio.Controls.DORMELIAListView();
+            this.btnAdd = new global::IxreLio.Controls.ImageButton();
+            this.btnSubmit = new global::IxreLio.Controls.FlatButton();
+            this.clvKnownIssues = new global::IxreLio.Controls.DORMELIAListView();
             this.topPanel = new System.Windows.Forms.Panel();
             this.lSelect = new System.Windows.Forms.Label();
             this.lName = new System.Windows.Forms.Label();
             this.panBottom = new System.Windows.Forms.Panel();
-            this.btnDeleteAll = new IxreLio.Controls.ImageButton();
+            this.btnDeleteAll = new global::IxreLio.Controls.ImageButton();
             this.lSizeWarning = new System.Windows.Forms.Label();
-            this.btn2024 = new IxreLio.Controls.ImageRadioButton();
-            this.btn2020 = new IxreLio.Controls.ImageRadioButton();
+            this.btn2024 = new global::IxreLio.Controls.ImageRadioButton();
+            this.btn2020 = new global::IxreLio.Controls.ImageRadioButton();
             this.lSelectSim = new System.Windows.Forms.Label();
             this.topPanel.SuspendLayout();
             this.panBottom.SuspendLayout();
@@ -146,7 +146,7 @@ namespace IxreLio
             this.btnAdd.ShiftTextUp = true;
             this.btnAdd.Size = new System.Drawing.Size(47, 29);
             this.btnAdd.TabIndex = 7;
-            this.btnAdd.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btnAdd.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
             // 
             // btnSubmit
@@ -255,7 +255,7 @@ namespace IxreLio
             this.btnDeleteAll.ShiftTextUp = true;
             this.btnDeleteAll.Size = new System.Drawing.Size(29, 29);
             this.btnDeleteAll.TabIndex = 15;
-            this.btnDeleteAll.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btnDeleteAll.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btnDeleteAll.UseVisualStyleBackColor = false;
             this.btnDeleteAll.Click += new System.EventHandler(this.btnDeleteAll_Click);
             // 
@@ -289,9 +289,9 @@ namespace IxreLio
             this.btn2024.Size = new System.Drawing.Size(204, 43);
             this.btn2024.TabIndex = 13;
             this.btn2024.Text = "MSFS 2024";
-            this.btn2024.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btn2024.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btn2024.UseVisualStyleBackColor = true;
-            this.btn2024.OnPressed += new IxreLio.Controls.ImageRadioButton._OnPressed(this.btn2024_OnPressed);
+            this.btn2024.OnPressed += new global::IxreLio.Controls.ImageRadioButton._OnPressed(this.btn2024_OnPressed);
             // 
             // btn2020
             // 
@@ -312,9 +312,9 @@ namespace IxreLio
             this.btn2020.Size = new System.Drawing.Size(204, 43);
             this.btn2020.TabIndex = 12;
             this.btn2020.Text = "MSFS 2020";
-            this.btn2020.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btn2020.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btn2020.UseVisualStyleBackColor = true;
-            this.btn2020.OnPressed += new IxreLio.Controls.ImageRadioButton._OnPressed(this.btn2020_OnPressed);
+            this.btn2020.OnPressed += new global::IxreLio.Controls.ImageRadioButton._OnPressed(this.btn2020_OnPressed);
             // 
             // lSelectSim
             // 

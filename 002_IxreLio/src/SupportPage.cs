@@ -12,7 +12,7 @@ using IxreLio.Properties;
 
 namespace IxreLio
 {
-    public partial class SupportPage : IxreLio.Pages.LauncherPage
+    public partial class SupportPage : global::IxreLio.Pages.LauncherPage
     {
         private const double _controls_width_rate = 0.6;
         /// <summary>
@@ -74,7 +74,7 @@ namespace IxreLio
         private void ClearKnownIssues()
         {
             clvKnownIssues.Clear();
-            clvKnownIssues.Add(new CLV_StringItem(IxreLio.Properties.Resources.CheckAllKnownIssues));
+            clvKnownIssues.Add(new CLV_StringItem(global::IxreLio.Properties.Resources.CheckAllKnownIssues));
             KnownIssuesChecked = false;
         }
 
@@ -136,7 +136,7 @@ namespace IxreLio
             btnSubmit.Enabled =
                 btnAdd.Enabled
                 && KnownIssuesChecked
-                && ((tbDescription.Text.Length != 0 && tbDescription.Text != IxreLio.Properties.Resources.Description)
+                && ((tbDescription.Text.Length != 0 && tbDescription.Text != global::IxreLio.Properties.Resources.Description)
                     || filesToSubmit.Count != 0);
         }
 
@@ -145,7 +145,7 @@ namespace IxreLio
             filesToSubmit.Clear();
             // The Description resource is placeholder text. tbDescription_Enter clears it on
             // focus, and EnableUserControls treats it as no description.
-            tbDescription.Text = IxreLio.Properties.Resources.Description;
+            tbDescription.Text = global::IxreLio.Properties.Resources.Description;
             tbFiles.Text = "";
 
             if (reloadIssues)
@@ -176,7 +176,7 @@ namespace IxreLio
 
                 // The ID -1 item is always first, so index 0 means no category is chosen.
                 // EnableUserControls and btnSubmit_Click both test for -1.
-                cbCategoreis.AddItem(new CBStringItem(IxreLio.Properties.Resources.SelectIssueCategory, -1));
+                cbCategoreis.AddItem(new CBStringItem(global::IxreLio.Properties.Resources.SelectIssueCategory, -1));
 
                 try
                 {
@@ -238,7 +238,7 @@ namespace IxreLio
 
                 Launcher.UMC.SubmitIssue(CurrentAircraft.ID, si.ID, tbDescription.Text, filesToSubmit);
 
-                string mes = IxreLio.Properties.Resources.ThanksForIssue;
+                string mes = global::IxreLio.Properties.Resources.ThanksForIssue;
                 string caption = Resources.IxreLio;
                 MessageBox.Show(mes, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
@@ -309,7 +309,7 @@ namespace IxreLio
 
         private void tbDescription_Enter(object sender, EventArgs e)
         {
-            if (tbDescription.Text == IxreLio.Properties.Resources.Description)
+            if (tbDescription.Text == global::IxreLio.Properties.Resources.Description)
                 tbDescription.Text = "";
         }
 

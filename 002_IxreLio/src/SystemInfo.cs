@@ -1,4 +1,5 @@
 using System.Management;
+using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
 
 namespace IxreLio
@@ -66,6 +67,35 @@ namespace IxreLio
         }
 
         /// <summary>
+        /// The device ID: the physical address of the first working network interface that is not
+        /// a loopback, taken in the order of the interfaces' IDs so that it stays the same from run
+        /// to run.
+        /// </summary>
+        public string MACAddress
+        {
+            get
+            {
+                foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces().OrderBy(n => n.Id))
+                {
+                    if (ni.OperationalStatus != OperationalStatus.Up || ni.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                        continue;
+                    string address = ni.GetPhysicalAddress().ToString();
+                    if (address.Length > 0 && address.Trim('0').Length > 0)
+                        return address;
+                }
+                throw new Exception("No network adapter found");
+            }
+        }
+
+        /// <summary>
+        /// The simulator is installed and the aircraft suits it.
+        /// </summary>
+        public bool Supported(Commands.Aircraft aircraft, Commands.SimType type)
+        {
+            return aircraft != null && Get(type).Installed && aircraft.Supported(type);
+        }
+
+        /// <summary>
         /// If the query does not return exactly one board with one property, the serial keeps its
         /// default value.
         /// </summary>
@@ -97,7 +127,7 @@ namespace IxreLio
 
         private void LoadHardDrives()
         {
-            string? sysRoot = Path.GetPathRoot(Environment.SystemDirectory);
+            string? sysRoot = Path.GetPathRoot(Environment.SystemDirectory + Path.DirectorySeparatorChar);
             if (sysRoot == null)
                 return;
             // "C:\" becomes "C:", which is the form Win32_LogicalDisk.DeviceID uses in the

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace IxreLio
+namespace IxreLio.Controls
 {
     /// <summary>
     /// Returning HTTRANSPARENT to the hit test passes mouse input to the window beneath, so the

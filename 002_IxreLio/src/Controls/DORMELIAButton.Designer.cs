@@ -28,8 +28,8 @@ namespace IxreLio.Controls
         /// </summary>
         private void InitializeComponent()
         {
-            this.btnDelete = new IxreLio.Controls.ImageButton();
-            this.btnAction = new IxreLio.Controls.ImageButton();
+            this.btnDelete = new global::IxreLio.Controls.ImageButton();
+            this.btnAction = new global::IxreLio.Controls.ImageButton();
             this.SuspendLayout();
             // 
             // btnDelete
@@ -50,7 +50,7 @@ namespace IxreLio.Controls
             this.btnDelete.ShiftTextUp = false;
             this.btnDelete.Size = new System.Drawing.Size(35, 18);
             this.btnDelete.TabIndex = 0;
-            this.btnDelete.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btnDelete.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btnDelete.UseVisualStyleBackColor = true;
             this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
             // 
@@ -73,7 +73,7 @@ namespace IxreLio.Controls
             this.btnAction.Size = new System.Drawing.Size(78, 18);
             this.btnAction.TabIndex = 1;
             this.btnAction.Text = "button1";
-            this.btnAction.TextAlignment = IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
+            this.btnAction.TextAlignment = global::IxreLio.Controls.ImageButtonBase._TextAlignment.Middle;
             this.btnAction.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.btnAction.UseVisualStyleBackColor = true;
             this.btnAction.Click += new System.EventHandler(this.btnAction_Click);

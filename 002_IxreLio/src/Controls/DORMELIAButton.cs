@@ -3,7 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static IxreLio.DORMELIAUpdateChain;
+using IxreLio.DORMELIAUpdateChain;
 using static IxreLio.Controls.DORMELIAButton;
 
 namespace IxreLio.Controls

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using static IxreLio.DORMELIASettings;
+using IxreLio.DORMELIASettings;
 
 namespace IxreLio.Controls
 {

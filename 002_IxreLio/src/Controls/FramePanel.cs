@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
-using static IxreLio.DORMELIASettings;
+using IxreLio.DORMELIASettings;
 
 namespace IxreLio.Controls
 {

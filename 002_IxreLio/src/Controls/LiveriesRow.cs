@@ -150,7 +150,7 @@ namespace IxreLio.Controls
         /// If it does not fit returns false
         /// </summary>
         /// <param name="livery"></param>
-        public bool AddLivery(LiveryControl livery)
+        public bool AddLivery(LiveryHolder livery)
         {
             int currentWidth = 0;
             int maxHeight = 0;

@@ -17,7 +17,7 @@ namespace IxreLio.DORMELIANet
         {
             // The object starts as Querying with Unknown confirmation until a query, registration
             // or confirmation replaces them.
-            CurrentRegStatus = RegistrationStatus.Querying;
+            CurrentRegStatus = RegistrationStatus.NotRegistered;
             CurrentConfStatus = ConfirmationStatus.Unknown;
         }
 
@@ -28,7 +28,7 @@ namespace IxreLio.DORMELIANet
             // results. Values without a case fall through to UnexpectedError.
             switch (acr)
             {
-                case ActivationCodeResult.Ok:
+                case ActivationCodeResult.Successful:
                     return "";
                 case ActivationCodeResult.InvalidUser:
                     return Properties.Resources.InvalidUser;
@@ -78,7 +78,7 @@ namespace IxreLio.DORMELIANet
 
         public void QueryUserStatus()
         {
-            CurrentRegStatus = RegistrationStatus.Querying;
+            CurrentRegStatus = RegistrationStatus.NotRegistered;
 
             try
             {
@@ -86,22 +86,22 @@ namespace IxreLio.DORMELIANet
                 CurrentRegStatus = GetUserStatus(Settings.User, Settings.SysInfo.MACAddress);
                 // An Ok reply is stored as Querying together with Confirmed, the same mapping both
                 // RegisterUser methods use. Any other reply is kept as the registration status.
-                if (CurrentRegStatus == RegistrationStatus.Ok)
+                if (CurrentRegStatus == RegistrationStatus.Waiting)
                 {
-                    CurrentRegStatus = RegistrationStatus.Querying;
-                    CurrentConfStatus = ConfirmationStatus.Confirmed;
+                    CurrentRegStatus = RegistrationStatus.NotRegistered;
+                    CurrentConfStatus = ConfirmationStatus.Waiting;
                 }
                 Settings.Log("Done");
             }
             catch (System.Net.Sockets.SocketException socketExceLauncher)
             {
-                CurrentRegStatus = RegistrationStatus.ConnectionFailed;
+                CurrentRegStatus = RegistrationStatus.Failed;
                 CurrentConfStatus = ConfirmationStatus.Unknown;
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
             catch (Exception ex)
             {
-                CurrentRegStatus = RegistrationStatus.ConnectionFailed;
+                CurrentRegStatus = RegistrationStatus.Failed;
                 CurrentConfStatus = ConfirmationStatus.Unknown;
                 throw;
             }
@@ -128,7 +128,7 @@ namespace IxreLio.DORMELIANet
                 GetUserLicensesCmd cmd
                     = new GetUserLicensesCmd(Settings.User, Settings.SysInfo.MACAddress, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.AMR() != AircraftManagementResult.Ok)
+                if (cmd.AMR() != AircraftManagementResult.OK)
                     throw new Exception("Failed to collect active licenses");
 
                 // The command appends into the caller's list; it is not cleared here first. The
@@ -160,7 +160,7 @@ namespace IxreLio.DORMELIANet
                     = new GetAllAircraftDataCmd(Settings.User, Settings.SysInfo.MACAddress, Socket, JunkGenerator);
                 cmd.Send();
                 // This command reports through SMC rather than AMR.
-                if (cmd.SMC() != SystemManagementCommands.SMCStatus.Ok)
+                if (cmd.SMC() != Commands.SystemManagementCommands.SMCStatus.OK)
                     throw new Exception("Failed to collect aircraft data");
 
                 // Get fills all five lists and needs Settings; its result is returned to the
@@ -192,7 +192,7 @@ namespace IxreLio.DORMELIANet
                 GetLiveriesForAircraftCmd cmd
                     = new GetLiveriesForAircraftCmd(Settings.User, Settings.SysInfo.MACAddress, a.ID, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.AMR() != AircraftManagementResult.Ok)
+                if (cmd.AMR() != AircraftManagementResult.OK)
                     throw new Exception("Failed to collect liveries");
 
                 cmd.Get(liveries, Settings);
@@ -239,7 +239,7 @@ namespace IxreLio.DORMELIANet
             // The new status is stored before anything else, even for Unknown, which returns
             // without connecting. A status with no case below still connects and disconnects, but
             // no command is sent.
-            if (CurrentRegStatus == RegistrationStatus.Unknown)
+            if (CurrentRegStatus == RegistrationStatus.Registered)
                 return;
 
             try
@@ -248,17 +248,17 @@ namespace IxreLio.DORMELIANet
                 Connect();
                 switch (CurrentRegStatus)
                 {
-                    case RegistrationStatus.Querying:
+                    case RegistrationStatus.NotRegistered:
                         {
                             RegisterUser();
                         }
                         break;
-                    case RegistrationStatus.NewHardware:
+                    case RegistrationStatus.InvalidHardware:
                         {
                             UpdateHardware(userMail);
                         }
                         break;
-                    case RegistrationStatus.NewMail:
+                    case RegistrationStatus.InvalidMail:
                         {
                             UpdateMail(userMail);
                         }
@@ -288,33 +288,28 @@ namespace IxreLio.DORMELIANet
             UpdateStatus us = cmd.UpdateStatus();
             switch (us)
             {
-                case UpdateStatus.RegisteredWithCC:
+                case UpdateStatus.CanUpdate:
                     {
-                        CurrentConfStatus = ConfirmationStatus.Confirmed;
+                        CurrentConfStatus = ConfirmationStatus.Waiting;
                     }
                     break;
-                case UpdateStatus.RegisteredWithLink:
+                case UpdateStatus.OK:
                     {
-                        CurrentConfStatus = ConfirmationStatus.None;
-                    }
-                    break;
-                case UpdateStatus.Ok:
-                    {
-                        CurrentRegStatus = RegistrationStatus.Unknown;
+                        CurrentRegStatus = RegistrationStatus.Registered;
                         CurrentConfStatus = ConfirmationStatus.Unknown;
                     }
                     break;
                 default:
                     {
-                        CurrentConfStatus = ConfirmationStatus.Error;
+                        CurrentConfStatus = ConfirmationStatus.Failed;
                     }
                     break;
             }
 
             // Only RegisteredWithCC and Ok count as success. RegisteredWithLink records
-            // ConfirmationStatus.None and still throws, and every other status throws after
+            // ConfirmationStatus.TooEarly and still throws, and every other status throws after
             // recording Error.
-            if (us == UpdateStatus.RegisteredWithCC || us == UpdateStatus.Ok)
+            if (us == UpdateStatus.CanUpdate || us == UpdateStatus.OK)
                 return;
             throw new Exception(Properties.Resources.UpdateHardwareFailed);
         }
@@ -370,10 +365,10 @@ namespace IxreLio.DORMELIANet
                 // only when the reply is Ok.
                 CurrentRegStatus = command.RegistrationStatus();
                 CurrentConfStatus = ConfirmationStatus.Unknown;
-                if (CurrentRegStatus == RegistrationStatus.Ok)
+                if (CurrentRegStatus == RegistrationStatus.Waiting)
                 {
-                    CurrentConfStatus = ConfirmationStatus.Confirmed;
-                    CurrentRegStatus = RegistrationStatus.Querying;
+                    CurrentConfStatus = ConfirmationStatus.Waiting;
+                    CurrentRegStatus = RegistrationStatus.NotRegistered;
                 }
                 Settings.Log("Done");
             }
@@ -397,14 +392,14 @@ namespace IxreLio.DORMELIANet
             RegisterUserCmd command = new RegisterUserCmd(Settings.User, Settings.SysInfo.MACAddress, Socket, JunkGenerator);
             command.Send();
             CurrentRegStatus = command.RegistrationStatus();
-            if (CurrentRegStatus != RegistrationStatus.Ok)
+            if (CurrentRegStatus != RegistrationStatus.Waiting)
             {
-                CurrentConfStatus = ConfirmationStatus.Ok;
+                CurrentConfStatus = ConfirmationStatus.Confirmed;
             }
             else
             {
-                CurrentConfStatus = ConfirmationStatus.Confirmed;
-                CurrentRegStatus = RegistrationStatus.Querying;
+                CurrentConfStatus = ConfirmationStatus.Waiting;
+                CurrentRegStatus = RegistrationStatus.NotRegistered;
             }
         }
 
@@ -422,10 +417,10 @@ namespace IxreLio.DORMELIANet
                 CurrentConfStatus = cmd.ConfirmationStatus();
                 // Any status other than Ok throws and leaves that status in CurrentConfStatus for
                 // callers to read. Only on Ok does the registration status go back to Unknown.
-                if (CurrentConfStatus != ConfirmationStatus.Ok)
+                if (CurrentConfStatus != ConfirmationStatus.Confirmed)
                     throw new Exception("Confirmation failed with error " + CurrentConfStatus.ToString());
 
-                CurrentRegStatus = RegistrationStatus.Unknown;
+                CurrentRegStatus = RegistrationStatus.Registered;
                 Settings.Log("Done");
             }
             catch (System.Net.Sockets.SocketException socketExceLauncher)
@@ -453,7 +448,7 @@ namespace IxreLio.DORMELIANet
                 cmd.Send();
                 // Any result other than Update, including an error, yields false instead of
                 // throwing.
-                bool res = cmd.AMR() == AircraftManagementResult.Update;
+                bool res = cmd.AMR() == AircraftManagementResult.NewAircraftAvailable;
                 Settings.Log("Done");
                 return res;
             }
@@ -480,7 +475,7 @@ namespace IxreLio.DORMELIANet
                 GetLiveryCmd cmd
                     = new GetLiveryCmd(Settings.User, Settings.SysInfo.MACAddress, aircraftID, liveryID, type, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.AMR() != AircraftManagementResult.Ok)
+                if (cmd.AMR() != AircraftManagementResult.OK)
                     throw new Exception("Failed to collect livery");
 
                 Livery res = cmd.Get();
@@ -510,7 +505,7 @@ namespace IxreLio.DORMELIANet
                 GetLiveriesListCmd cmd
                     = new GetLiveriesListCmd(Settings.User, Settings.SysInfo.MACAddress, aircraftID, type, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.AMR() != AircraftManagementResult.Ok)
+                if (cmd.AMR() != AircraftManagementResult.OK)
                     throw new Exception("Failed to collect liveries list");
 
                 cmd.Get(ld);
@@ -540,7 +535,7 @@ namespace IxreLio.DORMELIANet
                     = new CheckLiveryVersionCmd(Settings.User, Settings.SysInfo.MACAddress, li.AircraftID, type, li.ID, installedVersion, Socket, JunkGenerator);
                 cmd.Send();
                 // Any result other than Update yields false; no error is raised for other results.
-                bool res = cmd.AMR() == AircraftManagementResult.Update;
+                bool res = cmd.AMR() == AircraftManagementResult.NewAircraftAvailable;
                 Settings.Log("Done");
                 return res;
             }
@@ -597,7 +592,7 @@ namespace IxreLio.DORMELIANet
                 GetIssueCategoriesCmd cmd
                     = new GetIssueCategoriesCmd(Settings.User, Settings.SysInfo.MACAddress, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.IMR() != IssueManagementResult.Ok)
+                if (cmd.IMR() != IssueManagementResult.OK)
                     throw new Exception("Failed to collect issue categories");
 
                 cmd.Get(categories);
@@ -655,7 +650,7 @@ namespace IxreLio.DORMELIANet
                 UploadIssueCmd cmd
                     = new UploadIssueCmd(Settings.User, Settings.SysInfo.MACAddress, aircraftID, categoryID, description, finalFiles, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.IMR() != IssueManagementResult.Ok)
+                if (cmd.IMR() != IssueManagementResult.OK)
                     throw new Exception("Failed to submit issue");
                 Settings.Log("Done");
             }
@@ -682,7 +677,7 @@ namespace IxreLio.DORMELIANet
                 GetKnownIssuesCmd cmd
                     = new GetKnownIssuesCmd(Settings.User, Settings.SysInfo.MACAddress, aircraftID, categoryID, Socket, JunkGenerator);
                 cmd.Send();
-                if (cmd.IMR() != IssueManagementResult.Ok)
+                if (cmd.IMR() != IssueManagementResult.OK)
                     throw new Exception("Failed to submit issue");
 
                 cmd.Get(kis);
@@ -711,8 +706,8 @@ namespace IxreLio.DORMELIANet
                 CheckCoreVersionCmd cmd
                     = new CheckCoreVersionCmd(Settings.User, Settings.SysInfo.MACAddress, type, family, version, Socket, JunkGenerator);
                 cmd.Send();
-                // Only AFResult.Update returns true; every other result reads as no update.
-                bool res = cmd.AFR() == AFResult.Update;
+                // Only AFResult.NewVersionAvailable returns true; every other result reads as no update.
+                bool res = cmd.AFR() == AFResult.NewVersionAvailable;
                 Settings.Log("Done");
                 return res;
             }
@@ -740,7 +735,7 @@ namespace IxreLio.DORMELIANet
                 CheckEfbVersionCmd cmd
                     = new CheckEfbVersionCmd(Settings.User, Settings.SysInfo.MACAddress, type, version, Socket, JunkGenerator);
                 cmd.Send();
-                bool res = cmd.AFR() == AFResult.Update;
+                bool res = cmd.AFR() == AFResult.NewVersionAvailable;
                 Settings.Log("Done");
                 return res;
             }
@@ -772,7 +767,7 @@ namespace IxreLio.DORMELIANet
                 ActivationCodeResult acr = cmd.Result();
                 // The thrown message is the localized text for the specific rejection, so callers
                 // can show it directly.
-                if (acr != ActivationCodeResult.Ok)
+                if (acr != ActivationCodeResult.Successful)
                     throw new Exception(Description(acr));
                 Settings.Log("Done");
             }
@@ -803,7 +798,7 @@ namespace IxreLio.DORMELIANet
                 // from the returned path.
                 cmd.Socket = Socket;
                 PackageResult pr = cmd.LoadData();
-                if (pr != PackageResult.Ok)
+                if (pr != PackageResult.OK)
                     throw new Exception("Download failed with: " + pr.ToString());
                 Settings.Log("Done, Package path = " + cmd.PackagePath);
                 return cmd.PackagePath;
@@ -1038,7 +1033,7 @@ namespace IxreLio.DORMELIANet
                                                           null, JunkGenerator), Settings.NavData(type), updater);
         }
 
-        public void InstallLivery(string folder, SimType type, IxreLio.DORMELIAUpdateChain.LiveryCacheItem li, IUpdater updater = null)
+        public void InstallLivery(string folder, SimType type, global::IxreLio.DORMELIAUpdateChain.LiveryCacheItem li, IUpdater updater = null)
         {
             // Liveries use the same wipe-and-extract path, so the given folder must hold only this
             // livery.

@@ -126,7 +126,7 @@ namespace IxreLio.Pages
             // new registration; any other status is an error.
             var regStatus = Launcher.UMC.CurrentRegStatus;
             if (regStatus == RegistrationStatus.Registered ||
-                regStatus == RegistrationStatus.WaitingForEMail)
+                regStatus == RegistrationStatus.InvalidMail)
             {
                 UpdateUserMail();
                 return;
@@ -145,7 +145,7 @@ namespace IxreLio.Pages
             {
                 if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.NotRegistered)
                 {
-                    if (Launcher.UMC.CurrentConfStatus == ConfirmationStatus.NeedConfirm)
+                    if (Launcher.UMC.CurrentConfStatus == ConfirmationStatus.Waiting)
                     {
                         // Guid.Parse throws on a malformed code, and this ends up as a
                         // registration failure below.
@@ -153,11 +153,11 @@ namespace IxreLio.Pages
                         Launcher.Settings.Save();
                     }
                 }
-                else if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.WaitingForHardware)
+                else if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.InvalidHardware)
                 {
                     Launcher.UMC.ConfirmHardware(Guid.Parse(cfCode.Value));
                 }
-                else if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.WaitingForEMail)
+                else if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.InvalidMail)
                 {
                     Launcher.UMC.ConfirmMail(Guid.Parse(cfCode.Value));
                 }
@@ -184,7 +184,7 @@ namespace IxreLio.Pages
             cfMail.SetValue(Launcher.Settings.User, false, false);
             // The code field is usable only while a confirmation is pending, and the purchase code
             // only once registered.
-            cfCode.Enabled = Launcher.UMC.CurrentConfStatus == ConfirmationStatus.NeedConfirm;
+            cfCode.Enabled = Launcher.UMC.CurrentConfStatus == ConfirmationStatus.Waiting;
             cfActivationCode.Enabled = Launcher.UMC.CurrentRegStatus == RegistrationStatus.Registered;
         }
         //--------------------------------------------------------------------
@@ -210,12 +210,12 @@ namespace IxreLio.Pages
                     Launcher.SwitchToStore();
                     return;
                 }
-                if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.WaitingForHardware)
+                if (Launcher.UMC.CurrentRegStatus == RegistrationStatus.InvalidHardware)
                 {
                     Launcher.UpdateHardware(cfMail.Value);
                 }
                 else if (Launcher.UMC.CurrentRegStatus != RegistrationStatus.NotRegistered ||
-                         Launcher.UMC.CurrentConfStatus != ConfirmationStatus.NeedConfirm)
+                         Launcher.UMC.CurrentConfStatus != ConfirmationStatus.Waiting)
                 {
                     throw new Exception(Launcher.UMC.CurrentRegStatus.ToString());
                 }
@@ -238,7 +238,7 @@ namespace IxreLio.Pages
         {
             try
             {
-                Launcher.UMC.UpdateUser(RegistrationStatus.WaitingForEMail, cfMail.Value);
+                Launcher.UMC.UpdateUser(RegistrationStatus.InvalidMail, cfMail.Value);
                 // The new address is stored only after the service call succeeds; on failure the
                 // saved address stays as it was.
                 Launcher.Settings.User = cfMail.Value;

@@ -289,15 +289,15 @@ namespace IxreLio.Pages
 
         private Panel panAircrafts;
         private Panel panLiveries;
-        private IxreLio.Controls.DORMELIAListView liveriesList;
+        private global::IxreLio.Controls.DORMELIAListView liveriesList;
         private System.Windows.Forms.Panel topAircraftsPanel;
         private System.Windows.Forms.Panel bottomAircraftPanel;
         private System.Windows.Forms.Label lAircraftName;
-        private IxreLio.Controls.DORMELIAButton btn2020;
-        private IxreLio.Controls.DORMELIAButton btn2024;
-        private IxreLio.Controls.ImageButton btnChangeLog;
-        private IxreLio.Controls.ImageButton btnDocs;
+        private global::IxreLio.Controls.DORMELIAButton btn2020;
+        private global::IxreLio.Controls.DORMELIAButton btn2024;
+        private global::IxreLio.Controls.ImageButton btnChangeLog;
+        private global::IxreLio.Controls.ImageButton btnDocs;
         private System.Windows.Forms.Label lCurrentBuilds;
-        private IxreLio.Controls.LicenseData licData;
+        private global::IxreLio.Controls.LicenseData licData;
     }
 }

@@ -131,7 +131,7 @@ namespace IxreLio.Pages
                     }
                     catch (Exception) { } //delete gsx ini first
                     Directory.Delete(Launcher.Settings.GsxAircraftFolder(act),false);
-                    if (act.Type == SimType.MSFS_2024)
+                    if (act.Type == SimType.MSFS2024)
                     {
                         //delete package folder too
                         DirectoryInfo? di = Directory.GetParent(Launcher.Settings.GsxAircraftFolder(act));
@@ -193,32 +193,32 @@ namespace IxreLio.Pages
 
         private void Btn2024_OnUpdate()
         {
-            InstallAircraft(SimType.MSFS_2024);
+            InstallAircraft(SimType.MSFS2024);
         }
 
         private void Btn2024_OnDownload()
         {
-            InstallAircraft(SimType.MSFS_2024);
+            InstallAircraft(SimType.MSFS2024);
         }
 
         private void Btn2024_OnDelete()
         {
-            RemoveAircraft(SimType.MSFS_2024);
+            RemoveAircraft(SimType.MSFS2024);
         }
 
         private void Btn2020_OnUpdate()
         {
-            InstallAircraft(SimType.MSFS_2020);
+            InstallAircraft(SimType.MSFS2020);
         }
 
         private void Btn2020_OnDownload()
         {
-            InstallAircraft(SimType.MSFS_2020);
+            InstallAircraft(SimType.MSFS2020);
         }
 
         private void Btn2020_OnDelete()
         {
-            RemoveAircraft(SimType.MSFS_2020);
+            RemoveAircraft(SimType.MSFS2020);
         }
 
         private void AddBuildVersion(string left, SimType st)
@@ -247,9 +247,9 @@ namespace IxreLio.Pages
         private void ShowCurrentBuildsVersion()
         {
             lCurrentBuilds.Text = Resources.CurrentBuilds+'\n';
-            AddBuildVersion(Resources.FS2020, SimType.MSFS_2020);
+            AddBuildVersion(Resources.FS2020, SimType.MSFS2020);
             lCurrentBuilds.Text += '\n';
-            AddBuildVersion(Resources.FS2024, SimType.MSFS_2024);
+            AddBuildVersion(Resources.FS2024, SimType.MSFS2024);
 
             Point pt = lCurrentBuilds.Location;
             pt.X = GetMaxRight()-lCurrentBuilds.Width;
@@ -408,7 +408,7 @@ namespace IxreLio.Pages
 
         private void UpdateAircraftButtonAndBuildState(SimType type)
         {
-            DORMELIAButton btn = (type == SimType.MSFS_2020) ? btn2020 : btn2024;
+            DORMELIAButton btn = (type == SimType.MSFS2020) ? btn2020 : btn2024;
             if (Launcher.Settings.SysInfo.Supported(CurrentAircraft, type))
             {
                 btn.Enable();
@@ -426,8 +426,8 @@ namespace IxreLio.Pages
             ControlHelper.SuspendDrawing(this);
             topAircraftsPanel.BackgroundImage = GetBgkImage(true);          
             lAircraftName.Text = CurrentAircraft?.PublicName;
-            UpdateAircraftButtonAndBuildState(SimType.MSFS_2020);
-            UpdateAircraftButtonAndBuildState(SimType.MSFS_2024);
+            UpdateAircraftButtonAndBuildState(SimType.MSFS2020);
+            UpdateAircraftButtonAndBuildState(SimType.MSFS2024);
             ShowLicenseData();
             ControlHelper.ResumeDrawing(this);
         }
@@ -492,10 +492,10 @@ namespace IxreLio.Pages
             }
             // Documentation is opened from the FS2024 install when present, otherwise from FS2020.
             // Nothing happens if neither is installed.
-            Aircraft? act = Launcher.FindInstalledAircraft(CurrentAircraft.ID, SimType.MSFS_2024);
+            Aircraft? act = Launcher.FindInstalledAircraft(CurrentAircraft.ID, SimType.MSFS2024);
             if (act == null)
             {
-                act = Launcher.FindInstalledAircraft(CurrentAircraft.ID, SimType.MSFS_2020);
+                act = Launcher.FindInstalledAircraft(CurrentAircraft.ID, SimType.MSFS2020);
                 if (act == null)
                 {
                     return;

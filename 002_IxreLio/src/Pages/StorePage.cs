@@ -67,7 +67,7 @@ public class StorePage : LauncherPage {
             bool found = false;
             foreach(ObjectLicenses.License license in licenses.Licenses)
                 if(license.Type == type) {
-                    price = license.Price;
+                    price = (uint)license.Price;
                     found = true;
                     break;
                 }
@@ -198,7 +198,7 @@ public class StorePage : LauncherPage {
 
         // Only the first licence for the family counts. With none, licData keeps its old values
         // but the panel is hidden.
-        foreach(License license in Launcher.Licenses)
+        foreach(Commands.License license in Launcher.Licenses)
             if(license.ObjectID == Family.ID) {
                 haveLicense = !license.Expired;
                 licData.Update(license.ValidUntil, Launcher.Description(license.Type), license.Infinite, license.Expired);
@@ -351,12 +351,12 @@ public class StorePage : LauncherPage {
         this.panBottom = new System.Windows.Forms.Panel();
         this.panLeft = new System.Windows.Forms.Panel();
         this.panRight = new System.Windows.Forms.Panel();
-        this.licData = new IxreLio.Controls.LicenseData();
+        this.licData = new global::IxreLio.Controls.LicenseData();
         this.lActive = new System.Windows.Forms.Label();
         this.lDisableVPN = new System.Windows.Forms.Label();
-        this.btnBuy = new IxreLio.Controls.FlatPriceButton();
-        this.lstPaymentMethod = new IxreLio.Controls.DORMELIAHorizontalList();
-        this.lstDurations = new IxreLio.Controls.DORMELIAHorizontalList();
+        this.btnBuy = new global::IxreLio.Controls.FlatPriceButton();
+        this.lstPaymentMethod = new global::IxreLio.Controls.DORMELIAHorizontalList();
+        this.lstDurations = new global::IxreLio.Controls.DORMELIAHorizontalList();
         this.topPanel.SuspendLayout();
         this.bottomPanel.SuspendLayout();
         this.panLicenseStatus.SuspendLayout();
@@ -379,7 +379,7 @@ public class StorePage : LauncherPage {
         // lBuyError
         // 
         this.lBuyError.BackColor = System.Drawing.Color.Transparent;
-        this.lBuyError.Font = IxreLio.Controls.DORMELIAFonts.Bold17;
+        this.lBuyError.Font = global::IxreLio.Controls.DORMELIAFonts.Bold17;
         this.lBuyError.ForeColor = System.Drawing.Color.Red;
         this.lBuyError.Location = new System.Drawing.Point(418, 196);
         this.lBuyError.Name = "lBuyError";
