@@ -590,6 +590,7 @@ namespace IxreLio
                     BuildUpdateChain();
                     List<PackageLog> log = new List<PackageLog>();
                     UpdateChain.ApplyMandatoryUpdates(splashScreen, log);
+                    ShowChangesAndIssues(log);
                     Status = _Status.Ready;
                 }
                 catch (Exception x)
@@ -641,6 +642,18 @@ namespace IxreLio
             {
                 Settings.Log("Closing launcher");
                 Close();
+            }
+        }
+
+        public void ShowChangesAndIssues(List<PackageLog> logs)
+        {
+            // The viewer opens only when there is at least one log entry and the user setting
+            // allows it.
+            if (logs.Count > 0 && Settings.BehaviorSettings.ShowChangesAndIssues)
+            {
+                ChangesAndIssuesViewer v = new ChangesAndIssuesViewer(logs);
+                v.Show();
+                v.TopMost = true;
             }
         }
 

@@ -19,12 +19,17 @@ public class Server
 
     #region Constructors
 
+    /// <summary>
+    /// The DORMELIA_SERVER environment variable, when set, points every server at that host
+    /// (ports unchanged), e.g. 127.0.0.1 for a server on this machine.
+    /// </summary>
     public Server()
     {
-        m_servers[(int)Servers.Moscow] = new ServerData("203.0.113.10", 32556);
-        m_servers[(int)Servers.Amsterdam] = new ServerData("203.0.113.11", 28232);
-        m_servers[(int)Servers.LA] = new ServerData("203.0.113.12", 28232);
-        m_servers[(int)Servers.Kemerovo] = new ServerData("203.0.113.13", 28232);
+        string host = Environment.GetEnvironmentVariable("DORMELIA_SERVER");
+        m_servers[(int)Servers.Moscow] = new ServerData(host ?? "203.0.113.10", 32556);
+        m_servers[(int)Servers.Amsterdam] = new ServerData(host ?? "203.0.113.11", 28232);
+        m_servers[(int)Servers.LA] = new ServerData(host ?? "203.0.113.12", 28232);
+        m_servers[(int)Servers.Kemerovo] = new ServerData(host ?? "203.0.113.13", 28232);
     }
 
     #endregion

@@ -30,6 +30,15 @@ public static class DORMELIAFonts
 
     private static PrivateFontCollection _private_fonts = new PrivateFontCollection();
 
+    /// <summary>
+    /// Mono's GDI+ measures no text in a private collection's family, so under Mono each font is
+    /// also added to the machine's font configuration and its family is taken from there by name.
+    /// </summary>
+    private static readonly bool _mono = Type.GetType("Mono.Runtime") != null;
+
+    [DllImport("libfontconfig.so.1")]
+    private static extern int FcConfigAppFontAddFile(IntPtr config, string file);
+
     private const int _Size15 = 15;
     private const int _Size14 = 14;
     private const int _Size12 = 12;
@@ -72,6 +81,13 @@ public static class DORMELIAFonts
         {
             pinnedArray.Free();
         }
+
+        if (_mono)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DORMELIA-font-" + fontBytes.Length + ".ttf");
+            System.IO.File.WriteAllBytes(file, fontBytes);
+            FcConfigAppFontAddFile(IntPtr.Zero, file);
+        }
     }
 
     public static void Load()
@@ -84,7 +100,8 @@ public static class DORMELIAFonts
     private static FontFamily GetFamily(string name)
     {
         // Exact, case-sensitive match; null when no loaded family has this name.
-        return _private_fonts.Families.FirstOrDefault(x => x.Name == name);
+        FontFamily family = _private_fonts.Families.FirstOrDefault(x => x.Name == name);
+        return _mono && family != null ? new FontFamily(name) : family;
     }
 
     private static Font Get(DORMELIAFont font, int size, FontStyle style)
