@@ -569,7 +569,7 @@ namespace IxreLio
             exe_path = msfs.Location + _exe;
             // This string is both written into new entries and compared against existing ones.
             // Entries written from another location do not match.
-            var path = AppDomain.CurrentDomain.BaseDirectory + AppDomain.CurrentDomain.FriendlyName + ".exe";
+            var path = AppDomain.CurrentDomain.BaseDirectory + Path.ChangeExtension(AppDomain.CurrentDomain.FriendlyName, ".exe");
             if (!File.Exists(exe_path))
             {
                 if (create)

@@ -114,6 +114,9 @@ namespace IxreLio.DORMELIAUpdateChain
             CheckEfbStatus();
             Settings.Log("Efb version: " + EfbVersion + " status: " + EfbStatus.ToString());
 
+            // The first aircraft of a family not tracked yet in this sim starts its tracker.
+            if (!m_families.ContainsKey(a.FamilyName))
+                m_families.Add(a.FamilyName, new FamilyUpdate(Settings, a.Type));
             m_families[a.FamilyName].UpdateStatus(a);            
         }
 

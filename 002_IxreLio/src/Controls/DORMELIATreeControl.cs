@@ -39,7 +39,7 @@ namespace IxreLio.Controls
                 return;
             foreach (DORMELIATreeItem item in m_items)
                 if (item != except)
-                    item.SetSelect(false, true);
+                    item.SetSelect(false, false);
         }
 
         public void SelectFirstItem(bool notify)
@@ -61,7 +61,7 @@ namespace IxreLio.Controls
         private void Select(DORMELIATreeItem item, bool notify)
         {
             Unselect(item);
-            item.SetSelect(true, !notify);
+            item.SetSelect(true, notify);
             Arrange();
         }
 

@@ -35,13 +35,13 @@ namespace IxreLio.Controls
         }
 
         /// <summary>
-        /// Selecting without silent runs Clicked, as a click does.
+        /// Selecting with notify runs Clicked, as a click does.
         /// </summary>
-        public void SetSelect(bool selected, bool silent)
+        public void SetSelect(bool selected, bool notify)
         {
             m_selected = selected;
             Invalidate();
-            if (selected && !silent)
+            if (selected && notify)
                 Clicked();
         }
 
@@ -78,7 +78,7 @@ namespace IxreLio.Controls
                 return;
             DORMELIATreeControl? tree = Parent as DORMELIATreeControl;
             tree?.Unselect(this);
-            SetSelect(true, false);
+            SetSelect(true, true);
             tree?.Arrange();
         }
 

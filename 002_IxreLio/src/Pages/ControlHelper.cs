@@ -14,9 +14,14 @@ namespace IxreLio.Pages
         [DllImport("user32.dll", EntryPoint = "SendMessageA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
         private static extern int SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
 
+        /// <summary>
+        /// A control without a window yet has nothing drawn to suspend. Reading Handle would
+        /// create its window early, which Mono then leaves outside the form.
+        /// </summary>
         public static void SuspendDrawing(this Control target)
         {
-            SendMessage(target.Handle, WM_SETREDRAW, 0, 0);
+            if (target.IsHandleCreated)
+                SendMessage(target.Handle, WM_SETREDRAW, 0, 0);
         }
 
         public static void ResumeDrawing(this Control target)
@@ -27,7 +32,8 @@ namespace IxreLio.Pages
         public static void ResumeDrawing(this Control target, bool redraw)
         {
             // Re-enabling does not repaint what changed meanwhile, hence the Refresh.
-            SendMessage(target.Handle, WM_SETREDRAW, 1, 0);
+            if (target.IsHandleCreated)
+                SendMessage(target.Handle, WM_SETREDRAW, 1, 0);
             if (redraw)
             {
                 target.Refresh();
