@@ -95,6 +95,8 @@ public class Catalogue
         {
             string folder = Path.Combine(packages, "core-" + core.Key);
             EmitCore(core.Key, core.Value, folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(data, "packages", "core")))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
             Zip("core/" + core.Key + ".zip", folder);
         }
     }

@@ -83,6 +83,7 @@ public class StandInServer
         foreach (int port in ports)
         {
             var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             listeners.Add(listener);
             new Thread(() => Accept(listener)) { IsBackground = true }.Start();
