@@ -165,6 +165,9 @@ namespace IxreLio
             m_ni.Text = Properties.Resources.IxreLio;
             m_ni.ContextMenuStrip = trayMenu;
 
+            // A launch from MSFS stays hidden and would get no window; the notification thread
+            // and the simulator's end are marshalled through it.
+            CreateHandle();
             AircraftModule = new AircraftModule(this);
             AircraftModule.ConnectToSim();
             // These are not background threads, so the process stays alive until both loops end.

@@ -938,12 +938,12 @@ namespace IxreLio.DORMELIANet
                             foreach (string exclusion in subfoldersToExclude)
                             {
                                 // EnumerateFileSystemEntries yields full paths, so each exclusion
-                                // must be a full path as well. Trailing backslashes are trimmed on
-                                // both sides and case is ignored, so "C:\X\Data\" matches
-                                // "c:\x\data". An entry that differs from the exclusion is
+                                // must be a full path as well. Separators (backslash or slash, repeated
+                                // or trailing) count as one and case is ignored, so "C:\X\Data\"
+                                // matches "c:\x/data". An entry that differs from the exclusion is
                                 // deleted; with the single exclusion InstallEfb passes, every
                                 // entry but that one is removed.
-                                if (string.Compare(entry.TrimEnd('\\'), exclusion.TrimEnd('\\'), StringComparison.InvariantCultureIgnoreCase) != 0)
+                                if (string.Compare(SamePath(entry), SamePath(exclusion), StringComparison.InvariantCultureIgnoreCase) != 0)
                                 {
                                     try
                                     {
@@ -996,6 +996,11 @@ namespace IxreLio.DORMELIANet
                 {
                 }
             }
+        }
+
+        static string SamePath(string path)
+        {
+            return string.Join("\\", path.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         public string InstallDefaultSounds(SimType st, IUpdater updater = null)
