@@ -1,0 +1,91 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Commands;
+using Xunit;
+
+namespace LauncherTests;
+
+/// <summary>
+/// The launcher as its own process, as the installer, the simulator and a user start it.
+/// </summary>
+[Collection("launcher")]
+public class ProcessTests
+{
+    static Process Launch(params string[] args) =>
+        Process.Start(new ProcessStartInfo("mono", "IxreLio.exe " + string.Join(" ", args)) { WorkingDirectory = World.Root, UseShellExecute = false });
+
+    static string Log() => File.Exists(World.Root + "IxreLio_Log.txt") ? File.ReadAllText(World.Root + "IxreLio_Log.txt") : "";
+
+    static void WaitFor(string text, int count = 1)
+    {
+        for (int i = 0; i < 600 && CountIn(Log(), text) < count; i++)
+            Thread.Sleep(100);
+        Assert.True(CountIn(Log(), text) >= count, "log lacks " + text);
+    }
+
+    static int CountIn(string s, string text) => (s.Length - s.Replace(text, "").Length) / text.Length;
+
+    static string[] Addons(World world, SimType sim) =>
+        XDocument.Load(world.Location[sim] + "exe.xml").Root.Elements("Launch.Addon").Select(e => e.Element("Path").Value).ToArray();
+
+    const string _other = "<?xml version=\"1.0\" encoding=\"utf-8\"?><SimBase.Document Type=\"SimConnect\" version=\"1.0\">" +
+                          "<Launch.Addon><Name>Other</Name><Path>/opt/other/other.exe</Path></Launch.Addon></SimBase.Document>";
+
+    [Fact]
+    public void Install_AddsOneAddonEntryPerSimulator_KeepsOthers_AndMakesTheShortcuts()
+    {
+        using var world = new World();
+        File.WriteAllText(world.Location[SimType.MSFS2024] + "exe.xml", _other);
+        for (int i = 0; i < 2; i++)
+            Assert.True(Launch("/install").WaitForExit(60000));
+
+        string self = World.Root + "IxreLio.exe";
+        Assert.Equal(new[] { self }, Addons(world, SimType.MSFS2020));
+        Assert.Equal(new[] { "/opt/other/other.exe", self }, Addons(world, SimType.MSFS2024));
+        Assert.Equal("from_msfs", XDocument.Load(world.Location[SimType.MSFS2020] + "exe.xml").Root.Element("Launch.Addon").Element("CommandLine").Value);
+        Assert.Contains("Target=" + self, File.ReadAllText(world.Desktop + "/DORMELIA Launcher.lnk"));
+        Assert.True(File.Exists(World.Root + "Programs/DORMELIA Launcher/DORMELIA Launcher.lnk"));
+    }
+
+    [Fact]
+    public void Uninstall_RemovesThisLaunchersEntries_TheShortcutsAndTheSettings()
+    {
+        using var world = new World();
+        File.WriteAllText(world.Location[SimType.MSFS2024] + "exe.xml", _other);
+        Assert.True(Launch("/install").WaitForExit(60000));
+        File.WriteAllText(World.Root + "Settings.dormelia", "<settings><mail>pilot@example.com</mail></settings>");
+
+        Assert.True(Launch("/uninstall").WaitForExit(60000));
+
+        Assert.Empty(Addons(world, SimType.MSFS2020));
+        Assert.Equal(new[] { "/opt/other/other.exe" }, Addons(world, SimType.MSFS2024));
+        Assert.False(File.Exists(world.Desktop + "/DORMELIA Launcher.lnk"));
+        Assert.False(Directory.Exists(World.Root + "Programs/DORMELIA Launcher"));
+        Assert.False(File.Exists(World.Root + "Settings.dormelia"));
+    }
+
+    [Fact]
+    public void SecondStart_FromTheSimulator_ConnectsTheRunningLauncher_AndExits()
+    {
+        using var world = new World(users: World.User("pilot@example.com", World.Device()));
+        File.WriteAllText(World.Root + "Settings.dormelia", "<settings><mail>pilot@example.com</mail></settings>");
+        Process first = Launch();
+        try
+        {
+            WaitFor("Gate started");
+            Process second = Launch("from_msfs");
+            Assert.True(second.WaitForExit(30000));
+            WaitFor("Another instance launched by MSFS");
+            WaitFor("Gate started", 2);
+            Assert.False(first.HasExited);
+        }
+        finally
+        {
+            first.Kill();
+            first.WaitForExit();
+        }
+    }
+}
