@@ -14,8 +14,17 @@ namespace LauncherTests;
 [Collection("launcher")]
 public class ProcessTests
 {
-    static Process Launch(params string[] args) =>
-        Process.Start(new ProcessStartInfo("mono", "IxreLio.exe " + string.Join(" ", args)) { WorkingDirectory = World.Root, UseShellExecute = false });
+    /// <summary>
+    /// Starts the launcher with its own temporary folder, where its single-instance lock and its
+    /// notifications live, apart from the test runner's (which loads the launcher's Program too).
+    /// </summary>
+    static Process Launch(World world, params string[] args)
+    {
+        var psi = new ProcessStartInfo("mono", "IxreLio.exe " + string.Join(" ", args)) { WorkingDirectory = World.Root, UseShellExecute = false };
+        Directory.CreateDirectory(world.Dir + "tmp");
+        psi.EnvironmentVariables["TMPDIR"] = world.Dir + "tmp";
+        return Process.Start(psi);
+    }
 
     static string Log() => File.Exists(World.Root + "IxreLio_Log.txt") ? File.ReadAllText(World.Root + "IxreLio_Log.txt") : "";
 
@@ -40,7 +49,7 @@ public class ProcessTests
         using var world = new World();
         File.WriteAllText(world.Location[SimType.MSFS2024] + "exe.xml", _other);
         for (int i = 0; i < 2; i++)
-            Assert.True(Launch("/install").WaitForExit(60000));
+            Assert.True(Launch(world, "/install").WaitForExit(60000));
 
         string self = World.Root + "IxreLio.exe";
         Assert.Equal(new[] { self }, Addons(world, SimType.MSFS2020));
@@ -55,10 +64,10 @@ public class ProcessTests
     {
         using var world = new World();
         File.WriteAllText(world.Location[SimType.MSFS2024] + "exe.xml", _other);
-        Assert.True(Launch("/install").WaitForExit(60000));
+        Assert.True(Launch(world, "/install").WaitForExit(60000));
         File.WriteAllText(World.Root + "Settings.dormelia", "<settings><mail>pilot@example.com</mail></settings>");
 
-        Assert.True(Launch("/uninstall").WaitForExit(60000));
+        Assert.True(Launch(world, "/uninstall").WaitForExit(60000));
 
         Assert.Empty(Addons(world, SimType.MSFS2020));
         Assert.Equal(new[] { "/opt/other/other.exe" }, Addons(world, SimType.MSFS2024));
@@ -72,11 +81,11 @@ public class ProcessTests
     {
         using var world = new World(users: World.User("pilot@example.com", World.Device()));
         File.WriteAllText(World.Root + "Settings.dormelia", "<settings><mail>pilot@example.com</mail></settings>");
-        Process first = Launch();
+        Process first = Launch(world);
         try
         {
             WaitFor("Gate started");
-            Process second = Launch("from_msfs");
+            Process second = Launch(world, "from_msfs");
             Assert.True(second.WaitForExit(30000));
             WaitFor("Another instance launched by MSFS");
             WaitFor("Gate started", 2);
@@ -84,7 +93,8 @@ public class ProcessTests
         }
         finally
         {
-            first.Kill();
+            if (!first.HasExited)
+                first.Kill();
             first.WaitForExit();
         }
     }

@@ -138,7 +138,13 @@ public static class Run
             File.WriteAllText(World.Root + "Settings.dormelia", "<settings><mail>" + user + "</mail></settings>");
         var settings = new Settings(args);
         Settings.BuildNotificationEvents(false);
-        return new Launcher(settings, new SplashScreen());
+        var app = new Launcher(settings, new SplashScreen());
+        if (app.Status == Launcher._Status.Ready)
+        {
+            app.Show();
+            Application.DoEvents();
+        }
+        return app;
     }
 
     public static void Quit(Launcher app)
