@@ -15,7 +15,11 @@ public class Catalogue
 {
     public const int DefaultSounds = 0;
 
-    public string LauncherVersion { get; }
+    /// <summary>
+    /// Read from the catalogue at each check, so the advertised version can change while the
+    /// stand-in runs.
+    /// </summary>
+    public string LauncherVersion => (string)JObject.Parse(File.ReadAllText(Path.Combine(data, "catalogue.json")))["launcher_version"];
     public string EfbVersion { get; }
     public List<Aircraft> Aircraft { get; } = new List<Aircraft>();
     public Dictionary<int, string> AircraftVersions { get; } = new Dictionary<int, string>();
@@ -35,7 +39,6 @@ public class Catalogue
         this.data = data;
         packages = Path.Combine(state, "packages");
         var json = JObject.Parse(File.ReadAllText(Path.Combine(data, "catalogue.json")));
-        LauncherVersion = (string)json["launcher_version"];
         EfbVersion = (string)json["efb_version"];
         launcherBuild = Path.GetFullPath(Path.Combine(data, (string)json["launcher_build"]));
 

@@ -1,0 +1,51 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Xunit;
+using Launcher = global::IxreLio.IxreLio;
+
+namespace LauncherTests;
+
+[Collection("launcher")]
+public class UpdateTests
+{
+    [Fact]
+    public void NewerLauncherOnTheServer_IsDownloadedBesideTheLauncher_AndTheStartStopsForTheUpdater()
+    {
+        using var world = new World(json => json["launcher_version"] = "2.1.0", World.User("pilot@example.com", World.Device()));
+        Directory.CreateDirectory(World.Root + "LiveriesCache");
+        File.WriteAllText(World.Root + "LiveriesCache/cache.xml", "<cache />");
+        Launcher app = Run.Start("pilot@example.com");
+        try
+        {
+            Assert.Equal(Launcher._Status.UpdateRequired, app.Status);
+            Assert.Equal(World.Root + "Launcher_2.1.0.zip", app.Package);
+            using var zip = ZipFile.OpenRead(app.Package);
+            var entries = zip.Entries.Select(e => e.FullName).ToList();
+            Assert.Contains("IxreLio.exe", entries);
+            Assert.DoesNotContain(entries, e => e.StartsWith("Updater.") || e == "Settings.dormelia" || e.StartsWith("LiveriesCache/"));
+        }
+        finally
+        {
+            File.Delete(app.Package);
+            Run.Quit(app);
+        }
+    }
+
+    [Fact]
+    public void StartAfterAFailedUpdate_SkipsTheVersionCheck_AndRunsOn()
+    {
+        using var world = new World(json => json["launcher_version"] = "2.1.0", World.User("pilot@example.com", World.Device()));
+        Launcher app = Run.Start("pilot@example.com", "update_failed");
+        try
+        {
+            Assert.Equal(Launcher._Status.Ready, app.Status);
+            Assert.Equal("", app.Package);
+            Assert.False(File.Exists(World.Root + "Launcher_2.1.0.zip"));
+        }
+        finally
+        {
+            Run.Quit(app);
+        }
+    }
+}
