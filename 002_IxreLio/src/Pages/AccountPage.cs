@@ -287,7 +287,7 @@ namespace IxreLio.Pages
         {
             // Plain concatenation adds no separator, so the two settings must already meet at one.
             var docsDirectory = Launcher.Settings.RootDirectory + Launcher.Settings.Docs;
-            System.Diagnostics.Process.Start("explorer.exe", docsDirectory);
+            ControlHelper.OpenFolder(docsDirectory);
         }
 
         //--------------------------------------------------------------------

@@ -18,6 +18,15 @@ namespace IxreLio.Pages
         /// A control without a window yet has nothing drawn to suspend. Reading Handle would
         /// create its window early, which Mono then leaves outside the form.
         /// </summary>
+        /// <summary>
+        /// Opens the folder in the file explorer. Mono reads the arguments as a shell does, where
+        /// backslashes escape, so there the path goes in single quotes.
+        /// </summary>
+        public static void OpenFolder(string path)
+        {
+            System.Diagnostics.Process.Start("explorer.exe", Type.GetType("Mono.Runtime") == null ? path : "'" + path + "'");
+        }
+
         public static void SuspendDrawing(this Control target)
         {
             if (target.IsHandleCreated)

@@ -502,7 +502,7 @@ namespace IxreLio.Pages
                 }
             }
             string path = Launcher.GetInstallationFolder(act) + @"\" + Launcher.Settings.Docs;
-            System.Diagnostics.Process.Start("explorer.exe", path);
+            ControlHelper.OpenFolder(path);
         }
     }
 }
