@@ -83,7 +83,6 @@ public class StandInServer
         foreach (int port in ports)
         {
             var listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             listeners.Add(listener);
             new Thread(() => Accept(listener)) { IsBackground = true }.Start();
@@ -96,12 +95,23 @@ public class StandInServer
             listener.Stop();
     }
 
+    /// <summary>
+    /// Polls rather than blocks, so that Stop closes the listener at once.
+    /// </summary>
     void Accept(TcpListener listener)
     {
         while (true)
         {
             Socket s;
-            try { s = listener.AcceptSocket(); }
+            try
+            {
+                if (!listener.Pending())
+                {
+                    Thread.Sleep(20);
+                    continue;
+                }
+                s = listener.AcceptSocket();
+            }
             catch (Exception) { return; }
             new Thread(() => Serve(s)) { IsBackground = true }.Start();
         }
