@@ -164,4 +164,27 @@ public class AccountTests
             Run.Quit(app);
         }
     }
+
+    [Fact]
+    public void LauncherDocs_OpenTheLaunchersDocsFolder()
+    {
+        using var world = new World();
+        Directory.CreateDirectory(World.Root + "Docs");
+        File.WriteAllText(World.Root + "Docs/Launcher Guide.pdf", "guide");
+        string log = world.Dir + "explorer.log";
+        Environment.SetEnvironmentVariable("EXPLORER_LOG", log);
+        Launcher app = Run.Start();
+        try
+        {
+            Run.Call(Page(app), "btnDocs_Click", null, EventArgs.Empty);
+            for (int i = 0; i < 50 && !File.Exists(log); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Contains("Launcher Guide.pdf", File.ReadAllText(log));
+        }
+        finally
+        {
+            Run.Quit(app);
+            Directory.Delete(World.Root + "Docs", true);
+        }
+    }
 }

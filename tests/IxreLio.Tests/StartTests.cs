@@ -104,4 +104,27 @@ public class StartTests
         Settings.CloseNotificationEvents();
         app.Settings.CloseLog();
     }
+
+    [Fact]
+    public void Window_ClosesToTheTray_AndALeftClickOnTheIconTogglesIt()
+    {
+        using var world = new World(users: World.User("pilot@example.com", World.Device()));
+        Launcher app = Run.Start("pilot@example.com");
+        try
+        {
+            Assert.Equal("Launcher version 2.0.36", Run.Get<Label>(app, "lLauncherVersion").Text);
+            var title = Run.Get<TitleBar>(app, "panTitle");
+            Run.Get<Button>(title, "m_close").PerformClick();
+            Assert.False(app.Visible);
+            var left = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+            Run.Call(app, "niClick", null, left);
+            Assert.True(app.Visible);
+            Run.Call(app, "niClick", null, left);
+            Assert.False(app.Visible);
+        }
+        finally
+        {
+            Run.Quit(app);
+        }
+    }
 }
