@@ -98,4 +98,18 @@ public class ProcessTests
             first.WaitForExit();
         }
     }
+
+    [Fact]
+    public void MalformedExeXml_IsReportedOnANormalStart_AndOnlyLoggedByInstall()
+    {
+        using var world = new World();
+        File.WriteAllText(world.Location[SimType.MSFS2020] + "exe.xml", "<SimBase.Document><Launch.Addon>");
+        foreach (var (args, expected) in new[] { (new string[0], 1), (new[] { "/install" }, 0) })
+        {
+            var settings = new IxreLio.Settings(args);
+            var shown = Run.Answering(System.Windows.Forms.DialogResult.OK, () => settings.CheckMSFSExeAddon(settings.SysInfo.Get(SimType.MSFS2020)));
+            settings.CloseLog();
+            Assert.Equal(expected, shown.Count(t => t.StartsWith("Unable to create add-on entry for MSFS 2020:")));
+        }
+    }
 }

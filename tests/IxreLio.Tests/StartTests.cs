@@ -42,6 +42,7 @@ public class StartTests
             Assert.Equal(Launcher._Status.Ready, app.Status);
             Assert.Equal(RegistrationStatus.Registered, app.UMC.CurrentRegStatus);
             Assert.Same(Run.Get<StorePage>(app, "storePage"), Run.Get<LauncherPage>(app, "m_currentPage"));
+            Assert.Equal("B737", Run.Get<AircraftFamily>(Run.Get<StorePage>(app, "storePage"), "Family").Name);
             Assert.Equal(new[] { "B737", "B757" }, app.Families.Select(f => f.Name).ToArray());
             // 300, 400 and 300F suit both sims, 500 only 2020 and 200 only 2024.
             Assert.Equal(8, app.SimAircrafts.Count);
