@@ -265,7 +265,9 @@ namespace IxreLio
             listBox.Height = 0;
             listBox.Font = textBox.Font;
             listBox.Location = new Point(textBox.Location.X, textBox.Location.Y + textBox.Height);
-            Graphics gr = listBox.CreateGraphics();
+            // Measured on the screen: the list's own window, made this early, would be left
+            // outside the form under Mono.
+            Graphics gr = Graphics.FromHwnd(IntPtr.Zero);
             // The +0.01 keeps a measurement just under a whole number from truncating one pixel
             // short, e.g. 15.995 gives 16.
             listBox.ItemHeight = (int)(gr.MeasureString("Text", listBox.Font).Height + 0.01);
