@@ -48,4 +48,23 @@ public class UpdateTests
             Run.Quit(app);
         }
     }
+
+    [Fact]
+    public void FailedDownload_IsShown_AndTheLauncherRunsOnAsItWas()
+    {
+        using var world = new World(json => { json["launcher_version"] = "2.1.0"; json["launcher_build"] = "/nonexistent"; },
+                                    World.User("pilot@example.com", World.Device()));
+        Launcher app = null;
+        var shown = Run.Answering(System.Windows.Forms.DialogResult.OK, () => app = Run.Start("pilot@example.com"));
+        try
+        {
+            Assert.Contains("Download failed with: InvalidPackageID", shown);
+            Assert.Equal(Launcher._Status.Ready, app.Status);
+            Assert.Equal(8, app.SimAircrafts.Count);
+        }
+        finally
+        {
+            Run.Quit(app);
+        }
+    }
 }
