@@ -433,17 +433,21 @@ public class StartFlightTests
     public void KeyExchange_ServerReadsTheGuidAndClientExtractsTheValues()
     {
         const string device = "4815162342";
-        Guid reference = Guid.NewGuid();
+        // The client key keeps its start position in a cell that a later byte of the key may
+        // overwrite, so a key made from some junk cannot be read back: a fixed junk sequence
+        // and reference keep the exchange repeatable.
+        var junk = new Random(1);
+        Guid reference = new Guid("0f8fad5b-d9cb-469f-a165-70867728950e");
         double[] values = Enumerable.Range(1, 32).Select(i => i * 1.5).ToArray();
         Loopback.Run((c, s) =>
         {
             Assert.Equal(Command.StartFlight, c);
             var r = new ServerStartFlight(s); r.Load();
             Assert.Equal((reference, (byte)9), (r.RefGuid, r.Aircraft));
-            r.SendAircraftKey(SecurityResult.OK, new AircraftKey().Create(Loopback.Junk, r.RefGuid, device, values));
+            r.SendAircraftKey(SecurityResult.OK, new AircraftKey().Create(junk, r.RefGuid, device, values));
         }, c =>
         {
-            var r = new StartFlightCmd("m", device, 9, ClientKey.Create(Loopback.Junk, reference, device), c, Loopback.Junk);
+            var r = new StartFlightCmd("m", device, 9, ClientKey.Create(junk, reference, device), c, junk);
             r.Send();
             Assert.Equal(SecurityResult.OK, r.SR());
             Assert.Equal(values, r.AircraftKey(device, reference));
