@@ -97,9 +97,8 @@ namespace IxreLio.DORMELIAUpdateChain
         }
         public void UpdateDeletedEfbStatus()
         {
-            EfbStatus          = PackageStatus.NeedInstall;
-            NavDataStatus = PackageStatus.NeedInstall;
-            
+            CheckEfbStatus();
+            CheckNavDataStatus();
         }
         public void UpdateDeletedAircraftStatus(Aircraft a)
         {

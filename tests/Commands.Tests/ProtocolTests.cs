@@ -325,18 +325,26 @@ public class PackageTests
     }
 
     [Fact]
-    public void SystemManagementUpload_CarriesKeyIdNameAndFile()
+    public void SystemManagementUpload_CarriesKeyIdNameAndFile_AndReportsFinished()
     {
         string source = Path.GetTempFileName(), target = Path.GetTempFileName();
         File.WriteAllBytes(source, Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray());
+        var progress = new List<long>();
         Loopback.Run((c, s) =>
         {
             var r = new ServerUpload(s); r.Load();
             Assert.True(r.Trusted);
             Assert.Equal((4, Path.GetFileName(source)), (r.Aircraft, r.Name));
             r.Download(target);
-        }, c => new UploadAircraftPackageCmd(4, c, Loopback.Junk).Send(source, c));
+        }, c =>
+        {
+            var u = new UploadAircraftPackageCmd(4, c, Loopback.Junk);
+            u.Send(source, c);
+            // Finished is -1: a negative number crossing the wire.
+            do progress.Add(u.Uploaded()); while (progress.Last() != UploadCommand.Finished && progress.Count < 100);
+        });
         Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(target));
+        Assert.Equal(UploadCommand.Finished, progress.Last());
     }
 
     class Recorder : IUpdater

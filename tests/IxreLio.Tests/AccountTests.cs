@@ -61,7 +61,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void WrongCode_ShowsTheFailure_AndStaysWaiting()
+    public void WrongCode_ShowsTheFailure_AndTheMailedCodeThenRegisters()
     {
         using var world = new World();
         Launcher app = Run.Start();
@@ -72,8 +72,13 @@ public class AccountTests
             Type(app, "cfCode", Guid.NewGuid().ToString());
             var shown = Press(app, "cfCode");
             Assert.Contains(shown, t => t.StartsWith("Registration failed.") && t.Contains("InvalidData"));
-            Assert.Equal((RegistrationStatus.NotRegistered, ConfirmationStatus.InvalidData), (app.UMC.CurrentRegStatus, app.UMC.CurrentConfStatus));
+            Assert.Equal((RegistrationStatus.NotRegistered, ConfirmationStatus.Waiting), (app.UMC.CurrentRegStatus, app.UMC.CurrentConfStatus));
             Assert.False(Run.Get<ImageRadioButton>(app, "btnStore").Enabled);
+
+            Type(app, "cfCode", world.MailedCode("new@example.com"));
+            Assert.Contains("Registration completed.", Press(app, "cfCode"));
+            Assert.Equal(RegistrationStatus.Registered, app.UMC.CurrentRegStatus);
+            Assert.StartsWith("new@example.com\t" + app.Settings.SysInfo.MACAddress + "\t1\t", File.ReadAllText(world.State + "/users.txt"));
         }
         finally
         {
@@ -169,8 +174,6 @@ public class AccountTests
     public void LauncherDocs_OpenTheLaunchersDocsFolder()
     {
         using var world = new World();
-        Directory.CreateDirectory(World.Root + "Docs");
-        File.WriteAllText(World.Root + "Docs/Launcher Guide.pdf", "guide");
         string log = world.Dir + "explorer.log";
         Environment.SetEnvironmentVariable("EXPLORER_LOG", log);
         Launcher app = Run.Start();
@@ -179,12 +182,11 @@ public class AccountTests
             Run.Call(Page(app), "btnDocs_Click", null, EventArgs.Empty);
             for (int i = 0; i < 50 && !File.Exists(log); i++)
                 System.Threading.Thread.Sleep(100);
-            Assert.Contains("Launcher Guide.pdf", File.ReadAllText(log));
+            Assert.Contains("Launcher Guide.txt", File.ReadAllText(log));
         }
         finally
         {
             Run.Quit(app);
-            Directory.Delete(World.Root + "Docs", true);
         }
     }
 }

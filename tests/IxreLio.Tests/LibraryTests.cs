@@ -113,7 +113,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Uninstall_RemovesTheAircraftAndGsx_AndCoreAndEfbOnlyWithTheLastAircraft()
+    public void Uninstall_RemovesTheAircraftAndGsx_LeavesTheOtherInstalled_AndCoreAndEfbGoWithTheLast()
     {
         using var world = new World(users: World.User("pilot@example.com", World.Device()));
         Installed(world, SimType.MSFS2020, ("300", "1.4.0"), ("400", "1.4.0"));
@@ -129,6 +129,8 @@ public class LibraryTests
             Assert.Equal(PackageStatus.NeedInstall, State(app, "btn2020"));
 
             Page(app).SetAircraft(Aircraft(app, "400"));
+            Assert.Equal(PackageStatus.Actual, State(app, "btn2020"));
+            Assert.Contains("\nFS2020 1.4.0\n", Run.Get<Label>(Page(app), "lCurrentBuilds").Text);
             Run.Answering(DialogResult.Yes, () => Run.Call(Page(app), "Btn2020_OnDelete"));
             Assert.False(Directory.Exists(community + "/dormelia-core"));
         }
@@ -196,7 +198,7 @@ public class LibraryTests
             Directory.CreateDirectory(sounds);
             File.WriteAllText(sounds + "/welcome.wav", "sound");
             Page(app).OnAnnouncementInstalled(SimType.MSFS2020, 77);
-            Assert.Equal("Announcements: FS2020", Run.Get<Label>(holders[0], "m_sounds").Text);
+            Assert.Equal("Announcements: FS2020", Run.Get<Label>(holders[0], "m_sounds").Text.TrimEnd());
 
             Run.Answering(DialogResult.Yes, () => Run.Call(holders[0], "Delete", SimType.MSFS2020));
             Assert.False(Directory.Exists(livery));

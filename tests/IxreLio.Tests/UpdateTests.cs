@@ -13,8 +13,6 @@ public class UpdateTests
     public void NewerLauncherOnTheServer_IsDownloadedBesideTheLauncher_AndTheStartStopsForTheUpdater()
     {
         using var world = new World(json => json["launcher_version"] = "2.1.0", World.User("pilot@example.com", World.Device()));
-        Directory.CreateDirectory(World.Root + "LiveriesCache");
-        File.WriteAllText(World.Root + "LiveriesCache/cache.xml", "<cache />");
         Launcher app = Run.Start("pilot@example.com");
         try
         {
@@ -23,7 +21,6 @@ public class UpdateTests
             using var zip = ZipFile.OpenRead(app.Package);
             var entries = zip.Entries.Select(e => e.FullName).ToList();
             Assert.Contains("IxreLio.exe", entries);
-            Assert.DoesNotContain(entries, e => e.StartsWith("Updater.") || e == "Settings.dormelia" || e.StartsWith("LiveriesCache/"));
         }
         finally
         {

@@ -15,8 +15,8 @@ namespace IxreLio.DORMELIANet
 
         public UMConnection(Settings settings) : base(settings)
         {
-            // The object starts as Querying with Unknown confirmation until a query, registration
-            // or confirmation replaces them.
+            // The object starts as NotRegistered with Unknown confirmation until a query,
+            // registration or confirmation replaces them.
             CurrentRegStatus = RegistrationStatus.NotRegistered;
             CurrentConfStatus = ConfirmationStatus.Unknown;
         }
@@ -24,8 +24,8 @@ namespace IxreLio.DORMELIANet
 
         private string Description(ActivationCodeResult acr)
         {
-            // Ok maps to an empty string, but ActivatePurchaseCode calls this only for other
-            // results. Values without a case fall through to UnexpectedError.
+            // Successful maps to an empty string, but ActivatePurchaseCode calls this only for
+            // other results. Values without a case fall through to UnexpectedError.
             switch (acr)
             {
                 case ActivationCodeResult.Successful:
@@ -84,8 +84,9 @@ namespace IxreLio.DORMELIANet
             {
                 Settings.Log("QueryUserStatus");
                 CurrentRegStatus = GetUserStatus(Settings.User, Settings.SysInfo.MACAddress);
-                // An Ok reply is stored as Querying together with Confirmed, the same mapping both
-                // RegisterUser methods use. Any other reply is kept as the registration status.
+                // A Waiting reply is stored as NotRegistered together with a Waiting confirmation,
+                // the same mapping both RegisterUser methods use. Any other reply is kept as the
+                // registration status.
                 if (CurrentRegStatus == RegistrationStatus.Waiting)
                 {
                     CurrentRegStatus = RegistrationStatus.NotRegistered;
@@ -236,7 +237,7 @@ namespace IxreLio.DORMELIANet
         public void UpdateUser(RegistrationStatus status, string userMail = "")
         {
             CurrentRegStatus = status;
-            // The new status is stored before anything else, even for Unknown, which returns
+            // The new status is stored before anything else, even for Registered, which returns
             // without connecting. A status with no case below still connects and disconnects, but
             // no command is sent.
             if (CurrentRegStatus == RegistrationStatus.Registered)
@@ -306,9 +307,8 @@ namespace IxreLio.DORMELIANet
                     break;
             }
 
-            // Only RegisteredWithCC and Ok count as success. RegisteredWithLink records
-            // ConfirmationStatus.TooEarly and still throws, and every other status throws after
-            // recording Error.
+            // Only CanUpdate and OK count as success. Every other status throws after recording
+            // ConfirmationStatus.Failed.
             if (us == UpdateStatus.CanUpdate || us == UpdateStatus.OK)
                 return;
             throw new Exception(Properties.Resources.UpdateHardwareFailed);
@@ -361,8 +361,8 @@ namespace IxreLio.DORMELIANet
                 // address.
                 RegisterUserCmd command = new RegisterUserCmd(user, Settings.SysInfo.MACAddress, Socket, JunkGenerator);
                 command.Send();
-                // The confirmation status is reset to Unknown on every reply, and to Confirmed
-                // only when the reply is Ok.
+                // The confirmation status is reset to Unknown on every reply, and to Waiting, with
+                // the registration status NotRegistered, only when the reply is Waiting.
                 CurrentRegStatus = command.RegistrationStatus();
                 CurrentConfStatus = ConfirmationStatus.Unknown;
                 if (CurrentRegStatus == RegistrationStatus.Waiting)
@@ -414,12 +414,13 @@ namespace IxreLio.DORMELIANet
                 // before it is sent.
                 cmd.Socket = Socket;
                 cmd.Send();
-                CurrentConfStatus = cmd.ConfirmationStatus();
-                // Any status other than Ok throws and leaves that status in CurrentConfStatus for
-                // callers to read. Only on Ok does the registration status go back to Unknown.
-                if (CurrentConfStatus != ConfirmationStatus.Confirmed)
-                    throw new Exception("Confirmation failed with error " + CurrentConfStatus.ToString());
+                ConfirmationStatus status = cmd.ConfirmationStatus();
+                // Any status other than Confirmed throws and leaves the confirmation pending, so
+                // the next code is sent. Only on Confirmed is the user registered.
+                if (status != ConfirmationStatus.Confirmed)
+                    throw new Exception("Confirmation failed with error " + status.ToString());
 
+                CurrentConfStatus = status;
                 CurrentRegStatus = RegistrationStatus.Registered;
                 Settings.Log("Done");
             }
@@ -446,8 +447,8 @@ namespace IxreLio.DORMELIANet
                 CheckAircraftVersionCmd cmd
                     = new CheckAircraftVersionCmd(Settings.User, Settings.SysInfo.MACAddress, ac.ID, ac.Type, installedVersion, Socket, JunkGenerator);
                 cmd.Send();
-                // Any result other than Update, including an error, yields false instead of
-                // throwing.
+                // Any result other than NewAircraftAvailable, including an error, yields false
+                // instead of throwing.
                 bool res = cmd.AMR() == AircraftManagementResult.NewAircraftAvailable;
                 Settings.Log("Done");
                 return res;
@@ -534,7 +535,8 @@ namespace IxreLio.DORMELIANet
                 CheckLiveryVersionCmd cmd
                     = new CheckLiveryVersionCmd(Settings.User, Settings.SysInfo.MACAddress, li.AircraftID, type, li.ID, installedVersion, Socket, JunkGenerator);
                 cmd.Send();
-                // Any result other than Update yields false; no error is raised for other results.
+                // Any result other than NewAircraftAvailable yields false; no error is raised for
+                // other results.
                 bool res = cmd.AMR() == AircraftManagementResult.NewAircraftAvailable;
                 Settings.Log("Done");
                 return res;

@@ -15,10 +15,6 @@ namespace IxreLio.Pages
         private static extern int SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
 
         /// <summary>
-        /// A control without a window yet has nothing drawn to suspend. Reading Handle would
-        /// create its window early, which Mono then leaves outside the form.
-        /// </summary>
-        /// <summary>
         /// Opens the folder in the file explorer. Mono reads the arguments as a shell does, where
         /// backslashes escape, so there the path goes in single quotes.
         /// </summary>
@@ -27,6 +23,10 @@ namespace IxreLio.Pages
             System.Diagnostics.Process.Start("explorer.exe", Type.GetType("Mono.Runtime") == null ? path : "'" + path + "'");
         }
 
+        /// <summary>
+        /// A control without a window yet has nothing drawn to suspend. Reading Handle would
+        /// create its window early, which Mono then leaves outside the form.
+        /// </summary>
         public static void SuspendDrawing(this Control target)
         {
             if (target.IsHandleCreated)
