@@ -20,13 +20,12 @@ namespace Commands
 
         /// <summary>
         /// Trailing bytes short of a whole double are dropped, e.g. 20 bytes give 2 doubles.
-        /// BlockCopy still copies the full byte length, so such input throws.
         /// </summary>
         public static double[] Convert(byte[] bytes)
         {
             double[] results = new double[bytes.Length / sizeof(double)];
 
-            Buffer.BlockCopy(bytes, 0, results, 0, bytes.Length);
+            Buffer.BlockCopy(bytes, 0, results, 0, results.Length * sizeof(double));
 
             return (results);
         }

@@ -18,9 +18,9 @@ namespace Commands
             foreach (AircraftBase aircraft in aircrafts)
             {
                 writer.Write(aircraft.ID);
-                Write(aircraft.AircraftName, true);
                 Write(aircraft.FamilyName, true);
                 Write(aircraft.PublicFamilyName, true);
+                Write(aircraft.AircraftName, true);
                 writer.Write(Convert.ToByte(aircraft.AvailableToSale));
                 Write(aircraft.Avatar, true);
                 writer.Write((double)aircraft.SuitableSims.Count);
