@@ -84,17 +84,32 @@ public static class Program
                 catch (Exception)
                 {
                     tries++;
+                    // The package is still put in place and the launcher restarted, told the update
+                    // failed.
                     if (tries > 100)
-                        return;
+                    {
+                        success = false;
+                        break;
+                    }
 
                     Thread.Sleep(100);
                 }
             }
             try
             {
-                ZipFile.ExtractToDirectory(AppDomain.CurrentDomain.BaseDirectory + args[0], AppDomain.CurrentDomain.BaseDirectory);
+                // Files kept through the clean-up (the settings, the Updater) stay as they are.
+                using (var zip = ZipFile.OpenRead(AppDomain.CurrentDomain.BaseDirectory + args[0]))
+                    foreach (var entry in zip.Entries)
+                    {
+                        string target = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + entry.FullName);
+                        if (!target.StartsWith(AppDomain.CurrentDomain.BaseDirectory))
+                            continue;
+                        Directory.CreateDirectory(entry.Name.Length == 0 ? target : Path.GetDirectoryName(target));
+                        if (entry.Name.Length > 0 && !File.Exists(target))
+                            entry.ExtractToFile(target);
+                    }
                 File.Delete(AppDomain.CurrentDomain.BaseDirectory + args[0]);
-            }catch(Exception){ }
+            }catch(Exception){ success = false; }
         }
         
         var launcher = new System.Diagnostics.ProcessStartInfo();

@@ -52,6 +52,7 @@ public class UpdaterTests
         File.Copy(Path.Combine(dir, "IxreLio.exe"), Path.Combine(content, "IxreLio.exe"));
         File.WriteAllText(Path.Combine(content, "new.txt"), "new");
         File.WriteAllText(Path.Combine(content, "Docs", "new.pdf"), "new");
+        File.WriteAllText(Path.Combine(content, "Settings.dormelia"), "packaged");
         ZipFile.CreateFromDirectory(content, Path.Combine(dir, "Launcher_1.2.0.zip"));
 
         string args = Run(dir, "Launcher_1.2.0.zip", "from_msfs");
