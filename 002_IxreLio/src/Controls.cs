@@ -47,9 +47,11 @@ namespace IxreLio
             try
             {
                 Bitmap bitmap;
+                // A bitmap read from a stream needs it while it lives, so a copy is kept.
                 using (var ms = new MemoryStream(image))
+                using (var source = new Bitmap(ms))
                 {
-                    bitmap = new Bitmap(ms);
+                    bitmap = new Bitmap(source);
                 }
                 pb.Image = bitmap;
             }
@@ -434,6 +436,7 @@ namespace IxreLio
         {
             _start = System.Drawing.Color.White;
             _end = System.Drawing.Color.Black;
+            SetStyle(ControlStyles.UserPaint, true);
         }
 
         /// <summary>
@@ -447,12 +450,12 @@ namespace IxreLio
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            Rectangle rec = e.ClipRectangle;
+            Rectangle rec = ClientRectangle;
             // The fill is Value/Maximum of the width, less 4 for a 2-px inset on each side: 200 px
             // at 50 of 100 gives 96.
             rec.Width = (int)(rec.Width * ((double)Value / Maximum)) - 4;
             if (System.Windows.Forms.ProgressBarRenderer.IsSupported)
-                System.Windows.Forms.ProgressBarRenderer.DrawHorizontalBar(e.Graphics, e.ClipRectangle);
+                System.Windows.Forms.ProgressBarRenderer.DrawHorizontalBar(e.Graphics, ClientRectangle);
             rec.Height = rec.Height - 4;
             // Nothing to fill at low values, and a gradient brush cannot be built on an empty
             // rectangle.

@@ -120,7 +120,8 @@ namespace IxreLio.Controls
 			Rectangle bounds = new Rectangle();
 
 			bounds.X		= 0;
-			bounds.Y		= GetItemsHeight();
+			// Below the last item wherever the list is scrolled to.
+			bounds.Y		= GetItemsHeight() + (m_items.Count > 0 ? m_items[0].Control().Top : 0);
 			bounds.Width	= ClientRectangle.Width;
 			bounds.Height	= item.Height();
 
@@ -143,9 +144,9 @@ namespace IxreLio.Controls
 				}
 			}
 
-			// Content pixels per slider pixel. With 600 px of items, a 160 px bar and a 100 px
+			// Content pixels per slider pixel. With 600 px of items, a list 160 px high and a 100 px
 			// slider range this is 4.4.
-			m_lengthPerPixel = scrollBar.Visible ? (double)(GetItemsHeight() - scrollBar.Height) / (double)m_sliderRange : 0;
+			m_lengthPerPixel = scrollBar.Visible ? (double)(GetItemsHeight() - ClientRectangle.Height) / (double)m_sliderRange : 0;
 		}
 
 		private void ArrangeScrollBar()
@@ -263,6 +264,8 @@ namespace IxreLio.Controls
 
 			if (SmoothScrolling || mouseMove)
 			{
+				// The slider's centre stops at the end of its bar, where the check above finds it.
+				step = Math.Min(step, m_maxPos - GetScrollUpperPos() - m_halfSlider - sBounds.Y);
 				sBounds.Y += step;
 				m_itemsShift += step * m_lengthPerPixel;
 			}
@@ -290,7 +293,7 @@ namespace IxreLio.Controls
 			slider.Bounds = sBounds;
 			MoveItems();
 
-			if (nextItem == m_items[m_items.Count - 1] && ScrollDownCHeckEnabled)
+			if (ScrollDownCHeckEnabled && nextItem == m_items[m_items.Count - 1])
 				OnScrolledDown();
 		}
 
@@ -308,6 +311,7 @@ namespace IxreLio.Controls
 
 			if (SmoothScrolling || mouseMove)
 			{
+				step = Math.Min(step, sBounds.Y);
 				sBounds.Y -= step;
 				m_itemsShift -= step * m_lengthPerPixel;
 			}

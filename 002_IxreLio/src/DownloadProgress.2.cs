@@ -53,8 +53,8 @@ namespace IxreLio
 				Launcher.UMC.InstallAircraftGsx(AC, this);
 			}
 
-			// Only the aircraft step catches exceptions; a failure in the EFB, core, NavData or
-			// GSX step propagates out of Install.
+			// Only the aircraft step logs its failure before it propagates out of Install, as a
+			// failure in the EFB, core, NavData or GSX step does; the dialog shows it.
 			if(ac != DORMELIAUpdateChain.PackageStatus.Actual)
 			{
 				try
@@ -66,11 +66,12 @@ namespace IxreLio
 				catch (IUpdater.DownloadCancelledByUserException)
 				{
 					Launcher.Settings.Log("Installation cancelled by user");
+					throw;
 				}
 				catch (Exception ex)
 				{
 					Launcher.Settings.Log($"Installation failed with: {ex.Message}");
-					Launcher.ShowErrorMessage(ex.Message);
+					throw;
 				}
 			}
 

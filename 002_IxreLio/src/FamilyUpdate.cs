@@ -133,9 +133,9 @@ namespace IxreLio.DORMELIAUpdateChain
                 // Matches by ID alone, not Type.
                 if (auc.Aircraft.ID == a.ID)
                 {
-                    // Versions are compared as strings. An empty core version sorts before any
-                    // aircraft version, so the aircraft version is returned.
-                    if (String.Compare(v, auc.Version) < 0)
+                    // Versions are compared as numbers. An empty core version reads as 0.0.0, so
+                    // the aircraft version is returned.
+                    if (Commands.Version.Less(v, auc.Version))
                     {
                         v = auc.Version;
                     }

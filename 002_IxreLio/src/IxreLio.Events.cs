@@ -180,7 +180,8 @@ namespace IxreLio
                 Marshal.Copy(bytes, 0, data, (int)memory_stream.Length);
                 _private_fonts.AddMemoryFont(data, (int)memory_stream.Length);
                 memory_stream.Close();
-                Marshal.FreeCoTaskMem(data);
+                // The collection reads the font from this memory for as long as it is used, so it
+                // is not freed.
             }
         }
 

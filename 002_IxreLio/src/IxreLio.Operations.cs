@@ -12,9 +12,9 @@ namespace IxreLio
     public partial class IxreLio
     {
         /// <summary>
-        /// Side effect: a folder named after the livery's Name is moved to its PackageFolder name.
-        /// The new path is returned even when nothing exists there, and an unknown livery or
-        /// aircraft gives an empty string.
+        /// Side effect: a folder named after the livery's Name is moved to its PackageFolder name,
+        /// unless that folder exists already. The new path is returned even when nothing exists
+        /// there, and an unknown livery or aircraft gives an empty string.
         /// </summary>
         public string GetInstallationFolder(LiveryBase li, SimType type)
         {
@@ -26,7 +26,7 @@ namespace IxreLio
             string basePath = Settings.SysInfo.Get(ac.Type).Community + '\\' + GetBoeingAircraftName(ac) + "-";
             string oldPath = basePath + li.Name.Replace(' ', '-');
             string newPath = basePath + li.PackageFolder.Replace(' ', '-');
-            if (Directory.Exists(oldPath))
+            if (Directory.Exists(oldPath) && !Directory.Exists(newPath))
                 Directory.Move(oldPath, newPath);
             return newPath;
         }
@@ -48,8 +48,8 @@ namespace IxreLio
 
         public void DeleteAnnouncement(int airlineID, SimType st)
         {
-            // If any livery of the airline is still installed, the sounds are kept. Only when none
-            // is found are they deleted, with errors ignored.
+            // If any livery of the airline is still installed, or its state cannot be read, the
+            // sounds are kept. Only when none is found are they deleted, with errors ignored.
             foreach (DORMELIAUpdateChain.LiveryCacheItem li in Settings.AirlinesCache.LiveriesCache) // Packages don't change here
                 if (li.AirlineID == airlineID)
                 {
@@ -58,7 +58,9 @@ namespace IxreLio
                         if (GetLiveryStatus(li, st) != PackageStatus.NeedInstall)
                             return;
                     }
-                    catch (Exception) { }
+                    catch (FileNotFoundException) { }
+                    catch (DirectoryNotFoundException) { }
+                    catch (Exception) { return; }
                 }
             try { 
                 Settings.AirlinesCache.DeleteSounds(airlineID, st, Settings);

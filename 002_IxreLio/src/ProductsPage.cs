@@ -252,12 +252,13 @@ namespace IxreLio
                 CBLiveryItem item = (CBLiveryItem)cbLivery.SelectedItem;
                 if (item == null)
                     return;
-                // Recursive delete removes the whole livery folder. Any failure is ignored, and
-                // the buttons are then recomputed from what remains on disk.
+                // Recursive delete removes the whole livery folder. A failure is shown, and the
+                // buttons are then recomputed from what remains on disk.
                 System.IO.Directory.Delete(GetInstallationFolder(item.Livery, item.Type), true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Launcher.ShowErrorMessage(ex.Message);
             }
             EnableButtons();
         }

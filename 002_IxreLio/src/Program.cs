@@ -159,6 +159,9 @@ namespace IxreLio
                 // Run it in this thread then, and run the service in the main thread.
                 Application.Run(splashScreen);
             }).Start();
+            // The splash is closed through its window, so the main form waits until it has one.
+            while (!splashScreen.IsHandleCreated)
+                Thread.Sleep(10);
 
             IxreLio app = new(settings, splashScreen);
 
@@ -177,8 +180,9 @@ namespace IxreLio
                 {
                     Application.Run(app);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    settings.Log(ex.ToString());
                 }
             }
 
@@ -188,13 +192,12 @@ namespace IxreLio
 
             if (app.Status == IxreLio._Status.UpdateRequired)
             {
-                // The updater gets the package file name followed by the original arguments,
-                // joined with spaces. For example, "C:\x\pkg.zip" with args "-a" becomes "pkg.zip
-                // -a".
+                // The updater gets the package file name followed by the original arguments, each
+                // quoted. For example, "C:\x\pkg.zip" with args "-a" becomes "pkg.zip "-a"".
                 string arguments = Path.GetFileName(app.Package);
                 foreach (string arg in args)
                 {
-                    arguments += " " + arg;
+                    arguments += " \"" + arg + "\"";
                 }
                 Process.Start(new
                 ProcessStartInfo

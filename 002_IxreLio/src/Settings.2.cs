@@ -176,7 +176,7 @@ namespace IxreLio
         {
             for (int i = 0; i < (int)Notification.END; ++i)
             {
-                NotificationEvents[i].Close();
+                NotificationEvents[i]?.Close();
             }
         }
         /// <summary>
@@ -419,7 +419,7 @@ namespace IxreLio
                 return;
 
             string line = _addon_template_part1;
-            line += fullPath;
+            line += System.Security.SecurityElement.Escape(fullPath);
             line += _addon_template_part2;
 
             XmlDocument child = new XmlDocument();
@@ -438,7 +438,7 @@ namespace IxreLio
         {
             Log("Creating exe.xml");
             string line = _exe_template_part1;
-            line += fullPath;
+            line += System.Security.SecurityElement.Escape(fullPath);
             line += _exe_template_part2;            
             
             XmlDocument doc = new XmlDocument();            

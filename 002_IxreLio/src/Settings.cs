@@ -502,7 +502,7 @@ namespace IxreLio
             {
                 return;
             }
-            string entry = _addon_template_part1 + fullPath + _addon_template_part2;
+            string entry = _addon_template_part1 + System.Security.SecurityElement.Escape(fullPath) + _addon_template_part2;
             XmlDocument work = new XmlDocument();
             work.LoadXml(entry);
             if (work.FirstChild != null)
@@ -517,7 +517,7 @@ namespace IxreLio
         void CreateExe(string exename, string fullPath)
         {
             Log("Creating exe.xml");
-            string entry = _exe_template_part1 + fullPath + _exe_template_part2;
+            string entry = _exe_template_part1 + System.Security.SecurityElement.Escape(fullPath) + _exe_template_part2;
             XmlDocument work = new XmlDocument();
             work.LoadXml(entry);
             work.Save(exename);

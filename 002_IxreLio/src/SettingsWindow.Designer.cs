@@ -22,6 +22,8 @@ namespace IxreLio
             panTitle.SetCaption(Resources.DORMELIASettings, global::IxreLio.Controls.DORMELIAFonts.TitleBar);
             BackColor = DORMELIASettings.AppearanceSettings.MainColor;
             cbShowChanges.Checked = Launcher.Settings.BehaviorSettings.ShowChangesAndIssues;
+            // The title bar's close saves the setting and closes the window.
+            panTitle.OnClose += () => button2_Click(this, System.EventArgs.Empty);
         }
 
         private void button2_Click(object sender, System.EventArgs e)
@@ -43,6 +45,8 @@ namespace IxreLio
             {
                 components.Dispose();
             }
+            if (disposing)
+                _pen.Dispose();
             base.Dispose(disposing);
         }
 

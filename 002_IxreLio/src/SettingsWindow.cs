@@ -63,6 +63,8 @@ namespace IxreLio
             {
                 components.Dispose();
             }
+            if (disposing)
+                _pen.Dispose();
             base.Dispose(disposing);
         }
         #region Windows Form Designer generated code

@@ -156,8 +156,8 @@ namespace IxreLio.DORMELIAUpdateChain
             {
                 var version = m_families[a.FamilyName].AircraftVersion(a);
 
-                // Versions are compared as strings, not as numbers: "1.2.0" ranks above "1.10.0".
-                return string.Compare(EfbVersion, version) > 0 ? EfbVersion : version;
+                // Versions are compared as numbers: "1.10.0" ranks above "1.2.0".
+                return Commands.Version.Less(version, EfbVersion) ? EfbVersion : version;
             }
             catch (Exception)
             {

@@ -120,8 +120,9 @@ namespace IxreLio
 
         private void CbCategoreis_SelectedIndexChanged(object sender, EventArgs e)
         {
-            EnableUserControls();
+            // The known issues are loaded first, so Submit follows their reset reading state.
             LoadKnownIssues();
+            EnableUserControls();
         }
 
         private void EnableUserControls()
@@ -231,9 +232,9 @@ namespace IxreLio
             {
                 var si = (CBStringItem)cbCategoreis.SelectedItem;
 
-                // Nothing is sent while the ID -1 category is selected or the description is
-                // empty.
-                if (si.ID == -1 || tbDescription.Text == "")
+                // Nothing is sent while the ID -1 category is selected, or with neither a
+                // description nor a file.
+                if (si.ID == -1 || (tbDescription.Text == "" && filesToSubmit.Count == 0))
                     return;
 
                 Launcher.UMC.SubmitIssue(CurrentAircraft.ID, si.ID, tbDescription.Text, filesToSubmit);
@@ -270,6 +271,7 @@ namespace IxreLio
                 tbFiles.Text += '"' + Path.GetFileName(fileName) + '"';
                 separator = " ";
             }
+            EnableUserControls();
         }
 
         /// <summary>
@@ -472,6 +474,7 @@ namespace IxreLio
         {
             filesToSubmit.Clear();
             tbFiles.Text = "";
+            EnableUserControls();
         }
     }
 }

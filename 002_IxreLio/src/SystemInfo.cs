@@ -112,7 +112,7 @@ namespace IxreLio
                     return;
                 foreach(PropertyData data in mo.Properties)
                 {
-                    Motherboard.SerialNumber = data.Value.ToString();
+                    Motherboard.SerialNumber = data.Value?.ToString() ?? Motherboard.SerialNumber;
                     if (!Motherboard.Fake)
                     {
                         // Separators are stripped so the same board always gives the same ID, e.g.
@@ -161,7 +161,7 @@ namespace IxreLio
                     // It is compared as text with the partition's disk number.
                     string currentDrive = afterDriveDrive.Match(driveDeviceID).Groups[1].Value;
                     HardDrive drive = new HardDrive();
-                    drive.SerialNumber = driveObject["SerialNumber"]?.ToString();
+                    drive.SerialNumber = driveObject["SerialNumber"]?.ToString() ?? "";
                     drive.Name = driveObject["Model"]?.ToString();
                     drive.System = currentDrive.CompareTo(sysdrive) == 0;
                     drive.SerialNumber = drive.SerialNumber.Replace("-", "");

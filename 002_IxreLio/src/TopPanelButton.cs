@@ -46,6 +46,7 @@ namespace IxreLio
         /// </summary>
         public void SetupColor()
         {
+            lgb?.Dispose();
             lgb = new LinearGradientBrush(ClientRectangle,
                 AppearanceSettings.MainMenuGradientStart,
                 AppearanceSettings.MainMenuGradientEnd,

@@ -248,7 +248,7 @@ namespace IxreLio
 			CurrentRegStatus = cmd.RegistrationStatus();
 			if(CurrentRegStatus != RegistrationStatus.CorrectPassword)
 			{
-				CurrentConfStatus = ConfirmationStatus.OK;
+				CurrentConfStatus = ConfirmationStatus.NotAvailable;
 				return;
 			}
 			CurrentRegStatus = RegistrationStatus.NotAvailable;
@@ -688,7 +688,7 @@ namespace IxreLio
 				{
 					foreach (string fileName in files)
 					{
-						using (FileStream inputStream = File.Open(fileName, FileMode.Open))
+						using (FileStream inputStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 						{
 							using (var reader = new BinaryReader(inputStream))
 							{
@@ -700,7 +700,7 @@ namespace IxreLio
 						}
 					}
 				}
-				catch (Exception) { }
+				catch (Exception) { throw; }
 				Settings.Log("SubmitIssue");
 				Connect(data.Count > 0);
 				UploadIssueCmd cmd = new UploadIssueCmd(Settings.User, Settings.SysInfo.GetSuitableDeviceID(), aircraftID, categoryID, description, data, Socket, JunkGenerator);

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -65,6 +66,40 @@ public class LibraryTests
         {
             Run.Quit(app);
         }
+    }
+
+    [Fact]
+    public void Builds_ShowTheNewestOfEfbCoreAndAircraft_ComparedAsNumbers()
+    {
+        using var world = new World(json =>
+        {
+            json["efb_version"] = "1.9.0";
+            json["aircraft"][0]["version"] = "1.10.0";
+        }, World.User("pilot@example.com", World.Device()));
+        Installed(world, SimType.MSFS2020, ("300", "1.10.0"));
+        world.Package(SimType.MSFS2020, "dormelia-core", "1.9.0");
+        Launcher app = Run.Start("pilot@example.com");
+        try
+        {
+            Page(app).SetAircraft(Aircraft(app, "300"));
+            Assert.Equal(PackageStatus.Actual, State(app, "btn2020"));
+            Assert.Contains("\nFS2020 1.10.0\n", Run.Get<Label>(Page(app), "lCurrentBuilds").Text);
+        }
+        finally
+        {
+            Run.Quit(app);
+        }
+    }
+
+    [Fact]
+    public void InstallProgress_FillsItsShareOfTheWholeBar_WhenOnlyPartIsRepainted()
+    {
+        var bar = new GradientProgressBar { Width = 200, Height = 20, Value = 50 };
+        bar.SetGradient(Color.Red, Color.Red);
+        using var bitmap = new Bitmap(200, 20);
+        using (var g = Graphics.FromImage(bitmap))
+            Run.Call(bar, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 40, 20)));
+        Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(30, 10).ToArgb());
     }
 
     [Fact]
@@ -200,11 +235,23 @@ public class LibraryTests
             Page(app).OnAnnouncementInstalled(SimType.MSFS2020, 77);
             Assert.Equal("Announcements: FS2020", Run.Get<Label>(holders[0], "m_sounds").Text.TrimEnd());
 
+            // A folder left under the livery's old name beside the installed one.
+            string oldName = livery.Substring(0, livery.Length - "-D-ADRM".Length);
+            Directory.CreateDirectory(oldName);
+            Assert.Equal(PackageStatus.Actual, app.GetLiveryStatus(holders[0].Livery, SimType.MSFS2020));
+            Directory.Delete(oldName);
+
             Run.Answering(DialogResult.Yes, () => Run.Call(holders[0], "Delete", SimType.MSFS2020));
             Assert.False(Directory.Exists(livery));
             Assert.False(Directory.Exists(sounds));
             Assert.Equal(0, app.Settings.AirlinesCache.GetSounds(77, SimType.MSFS2020).InstalledVersion);
             Assert.Equal("Announcements: -", Run.Get<Label>(holders[0], "m_sounds").Text);
+
+            // An aircraft without liveries leaves the list empty and free to scroll.
+            Page(app).SetAircraft(Aircraft(app, "400"));
+            Assert.Equal(0, list.ItemsCount());
+            Assert.False(list.ScrollLocked);
+            Run.Call(list, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120));
         }
         finally
         {

@@ -18,9 +18,11 @@ public class ProcessTests
     /// Starts the launcher with its own temporary folder, where its single-instance lock and its
     /// notifications live, apart from the test runner's (which loads the launcher's Program too).
     /// </summary>
-    static Process Launch(World world, params string[] args)
+    static Process Launch(World world, params string[] args) => LaunchFrom(World.Root, world, args);
+
+    static Process LaunchFrom(string folder, World world, params string[] args)
     {
-        var psi = new ProcessStartInfo("mono", "IxreLio.exe " + string.Join(" ", args)) { WorkingDirectory = World.Root, UseShellExecute = false };
+        var psi = new ProcessStartInfo("mono", "IxreLio.exe " + string.Join(" ", args)) { WorkingDirectory = folder, UseShellExecute = false };
         Directory.CreateDirectory(world.Dir + "tmp");
         psi.EnvironmentVariables["TMPDIR"] = world.Dir + "tmp";
         return Process.Start(psi);
@@ -48,15 +50,20 @@ public class ProcessTests
     {
         using var world = new World();
         File.WriteAllText(world.Location[SimType.MSFS2024] + "exe.xml", _other);
+        // Installed in a folder whose name holds a character that XML escapes.
+        string folder = world.Dir + "R&D Launcher/";
+        Directory.CreateDirectory(folder);
+        foreach (string f in Directory.GetFiles(World.Root))
+            File.Copy(f, folder + Path.GetFileName(f));
         for (int i = 0; i < 2; i++)
-            Assert.True(Launch(world, "/install").WaitForExit(60000));
+            Assert.True(LaunchFrom(folder, world, "/install").WaitForExit(60000));
 
-        string self = World.Root + "IxreLio.exe";
+        string self = folder + "IxreLio.exe";
         Assert.Equal(new[] { self }, Addons(world, SimType.MSFS2020));
         Assert.Equal(new[] { "/opt/other/other.exe", self }, Addons(world, SimType.MSFS2024));
         Assert.Equal("from_msfs", XDocument.Load(world.Location[SimType.MSFS2020] + "exe.xml").Root.Element("Launch.Addon").Element("CommandLine").Value);
         Assert.Contains("Target=" + self, File.ReadAllText(world.Desktop + "/DORMELIA Launcher.lnk"));
-        Assert.True(File.Exists(World.Root + "Programs/DORMELIA Launcher/DORMELIA Launcher.lnk"));
+        Assert.True(File.Exists(folder + "Programs/DORMELIA Launcher/DORMELIA Launcher.lnk"));
     }
 
     [Fact]

@@ -45,7 +45,10 @@ public class SupportTests
             Run.Get<List<string>>(Page(app), "filesToSubmit").Add(attachment);
             Run.Get<TextBox>(Page(app), "tbDescription").Text = "Gear light stays on";
             Assert.True(CanSubmit(app));
-            var shown = Run.Answering(DialogResult.OK, () => Run.Call(Page(app), "btnSubmit_Click", null, EventArgs.Empty));
+            List<string> shown;
+            // The log is still open for writing, as a running logger holds it.
+            using (new FileStream(attachment, FileMode.Open, FileAccess.Write, FileShare.Read))
+                shown = Run.Answering(DialogResult.OK, () => Run.Call(Page(app), "btnSubmit_Click", null, EventArgs.Empty));
             Assert.Equal(new[] { "Thank you! Your issue has been submitted." }, shown);
 
             string issue = Directory.GetDirectories(world.State + "/issues").Single();
@@ -53,6 +56,15 @@ public class SupportTests
             Assert.Equal("gear unsafe light at 3000 ft", File.ReadAllText(issue + "/flight.log"));
             Assert.Equal("Select an issue category", Categories(app).SelectedItem.ToString());
             Assert.False(CanSubmit(app));
+
+            // A file alone, with no description, is enough.
+            Categories(app).SelectItem(2);
+            Run.Get<List<string>>(Page(app), "filesToSubmit").Add(attachment);
+            Run.Get<TextBox>(Page(app), "tbDescription").Text = "";
+            Assert.True(CanSubmit(app));
+            shown = Run.Answering(DialogResult.OK, () => Run.Call(Page(app), "btnSubmit_Click", null, EventArgs.Empty));
+            Assert.Equal(new[] { "Thank you! Your issue has been submitted." }, shown);
+            Assert.Equal(2, Directory.GetDirectories(world.State + "/issues").Length);
         }
         finally
         {
@@ -66,8 +78,8 @@ public class SupportTests
         using var world = new World(json =>
         {
             var issues = (JArray)json["known_issues"];
-            for (int i = 0; i < 30; i++)
-                issues.Add(new JObject { ["aircraft"] = 1, ["category"] = 1, ["id"] = Guid.NewGuid().ToString(), ["name"] = "Known issue " + i });
+            for (int i = 0; i < 60; i++)
+                issues.Add(new JObject { ["aircraft"] = 1, ["category"] = i < 30 ? 1 : 3, ["id"] = Guid.NewGuid().ToString(), ["name"] = "Known issue " + i });
         }, World.User("pilot@example.com", World.Device()));
         Launcher app = OpenSupport(world);
         try
@@ -84,6 +96,14 @@ public class SupportTests
             for (int i = 0; i < 40; i++)
                 Run.Call(issues, "_ScrollDown", 1, false);
             Assert.True(CanSubmit(app));
+
+            // Another category's known issues are unread again; a drag past the end stops the
+            // slider at the end of its bar and the last issue at the bottom of the list.
+            Categories(app).SelectItem(3);
+            Assert.False(CanSubmit(app));
+            Run.Call(issues, "_ScrollDown", 10000, true);
+            Assert.Equal(Run.Get<Control>(issues, "scrollBar").Height, Run.Get<Control>(issues, "slider").Bottom);
+            Assert.InRange(((Control)issues.GetItem(issues.ItemsCount() - 1)).Bottom - issues.ClientRectangle.Height, 0, 1);
 
             description.Text = "";
             Assert.False(CanSubmit(app));

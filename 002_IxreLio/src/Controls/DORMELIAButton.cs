@@ -265,7 +265,8 @@ namespace IxreLio.Controls
         /// </summary>
         public int GetMinimalWidth()
         {
-            var textSize = (int)CreateGraphics().MeasureString(ButtonText, ButtonFont).Width;
+            using var g = CreateGraphics();
+            var textSize = (int)g.MeasureString(ButtonText, ButtonFont).Width;
             return btnAction.GetImageSize() + ImageTextGap + textSize + btnDelete.GetImageSize() + 3 * ImageTextGap;
         }
 

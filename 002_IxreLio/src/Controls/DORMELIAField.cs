@@ -115,12 +115,12 @@ namespace IxreLio.Controls {
 			= new System.ComponentModel.DataAnnotations.EmailAddressAttribute();
 
 		public void SetValue(string value, bool enableButton, bool disableIfEmptyOnly) {
-			btnAction.Enabled = enableButton;
 			// OriginalValue is set before Text, so a TextChanged raised here compares against the
-			// new value.
+			// new value. The button state is set last, so TextChanged does not override it.
 			OriginalValue = value;
 			tbValue.Text = value;
 			DisableIfEmptyOnly = disableIfEmptyOnly;
+			btnAction.Enabled = enableButton;
 		}
 		private bool IsValidEmail(string email) {
 			try {

@@ -69,17 +69,19 @@ public static class DORMELIAFonts
     {
         // Load the font file directly from bytes
         GCHandle pinnedArray = GCHandle.Alloc(fontBytes, GCHandleType.Pinned);
-        // Pinning stops the GC from moving the array while AddMemoryFont reads through the raw
-        // pointer. The finally releases the pin even if loading throws.
+        // Pinning stops the GC from moving or freeing the array while the collection reads the
+        // font through the raw pointer, which it does for as long as the font is used; the pin is
+        // released only if loading throws.
         IntPtr fontPtr = pinnedArray.AddrOfPinnedObject();
 
         try
         {
             _private_fonts.AddMemoryFont(fontPtr, fontBytes.Length);
         }
-        finally
+        catch
         {
             pinnedArray.Free();
+            throw;
         }
 
         if (_mono)

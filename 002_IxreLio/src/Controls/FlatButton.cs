@@ -41,14 +41,18 @@ namespace IxreLio.Controls
 
         /// <summary>
         /// Rebuilds all three brushes so hover and pressed stay derived from the new colour, and
-        /// returns the button to its resting state.
+        /// returns the button to its resting state, repainted.
         /// </summary>
         public void SetMainColor(Color color)
         {
+            m_main.Dispose();
+            m_mouseOver.Dispose();
+            m_pressed.Dispose();
             m_main = new SolidBrush(color);
             m_mouseOver = new SolidBrush(AppearanceSettings.Build(m_main.Color, 20));
             m_pressed = new SolidBrush(AppearanceSettings.Build(m_main.Color, -20));
             m_currentBrush = m_main;
+            Invalidate();
         }
 
         private void FlatButton_MouseLeave(object sender, EventArgs e)

@@ -66,6 +66,12 @@ namespace IxreLio.Controls
         /// </summary>
         public void Create()
         {
+            // The placeholder until the first call, then the brushes of the previous call.
+            if (m_main == null)
+                m_currentBrush.Dispose();
+            m_main?.Dispose();
+            m_mouseOver?.Dispose();
+            m_pressed?.Dispose();
             m_main = new LinearGradientBrush(ClientRectangle, AppearanceSettings.MainMenuGradientStart,
                                              AppearanceSettings.MainMenuGradientEnd, LinearGradientMode.Horizontal);
             Color start = Build(AppearanceSettings.MainMenuGradientStart, _gradient_shift);

@@ -12,6 +12,7 @@ namespace IxreLio.Controls
         {
             _start = Color.White;
             _end = Color.Black;
+            SetStyle(ControlStyles.UserPaint, true);
         }
 
         /// <summary>
@@ -25,12 +26,12 @@ namespace IxreLio.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            Rectangle rect = e.ClipRectangle;
+            Rectangle rect = ClientRectangle;
             // Fill width is proportional to Value/Maximum, minus 4 px for a 2-px inset on each
             // side. Example: 204 wide, Value 50, Maximum 100 gives 102 - 4 = 98.
             rect.Width = (int)(rect.Width * ((double)Value / Maximum)) - 4;
             if (ProgressBarRenderer.IsSupported)
-                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, e.ClipRectangle);
+                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, ClientRectangle);
             rect.Height = rect.Height - 4;
             // At zero progress, or when the bar is too short, only the track is drawn. This also
             // avoids building a gradient brush on an empty rectangle, which LinearGradientBrush

@@ -52,7 +52,8 @@ namespace IxreLio.Controls
         protected override void DoPaint(PaintEventArgs pevent)
         {
             if (Enabled)
-                pevent.Graphics.FillRectangle(new SolidBrush(m_current), ClientRectangle);
+                using (var brush = new SolidBrush(m_current))
+                    pevent.Graphics.FillRectangle(brush, ClientRectangle);
         }
 
         void ImageButton_MouseLeave(object sender, EventArgs e)

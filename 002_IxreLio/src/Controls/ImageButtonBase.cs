@@ -107,9 +107,8 @@ namespace IxreLio.Controls
             if (TextAlignment == _TextAlignment.Middle)
                 x = pictureRightPos + (Width - pictureRightPos - textSize) / 2;
 
-            g.DrawString(Text, Font,
-                         new SolidBrush(Enabled ? EnabledTextColor : DisabledTextColor),
-                         new PointF(x, y));
+            using (var brush = new SolidBrush(Enabled ? EnabledTextColor : DisabledTextColor))
+                g.DrawString(Text, Font, brush, new PointF(x, y));
         }
 
         protected override void OnPaint(PaintEventArgs pevent)
@@ -119,7 +118,8 @@ namespace IxreLio.Controls
             DoPaint(pevent);
 
             if (!Enabled)
-                pevent.Graphics.FillRectangle(new SolidBrush(DisabledColor), ClientRectangle);
+                using (var brush = new SolidBrush(DisabledColor))
+                    pevent.Graphics.FillRectangle(brush, ClientRectangle);
 
             SizeF ts = pevent.Graphics.MeasureString(Text, Font);
             float y = (Height - ts.Height) / 2;
@@ -128,8 +128,8 @@ namespace IxreLio.Controls
             {
                 int imageSize = GetImageSize();
 
-                // The image is rescaled into a new square bitmap on every paint.
-                Bitmap img = new Bitmap(imageSize, imageSize);
+                // The image is rescaled into a new square bitmap on every paint, freed after it.
+                using Bitmap img = new Bitmap(imageSize, imageSize);
                 using (Graphics iimg = Graphics.FromImage(img))
                     iimg.DrawImage(Image, 0, 0, imageSize, imageSize);
 

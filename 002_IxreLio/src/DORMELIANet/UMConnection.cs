@@ -394,7 +394,7 @@ namespace IxreLio.DORMELIANet
             CurrentRegStatus = command.RegistrationStatus();
             if (CurrentRegStatus != RegistrationStatus.Waiting)
             {
-                CurrentConfStatus = ConfirmationStatus.Confirmed;
+                CurrentConfStatus = ConfirmationStatus.Unknown;
             }
             else
             {
@@ -623,12 +623,11 @@ namespace IxreLio.DORMELIANet
                 System.Collections.Generic.List<IssueFile> finalFiles = new System.Collections.Generic.List<IssueFile>();
                 try
                 {
-                    // A file that cannot be opened or read ends the loop. Files read before it are
-                    // still sent, that file and the rest are dropped without notice, and the issue
-                    // is still submitted.
+                    // A file that cannot be opened or read stops the submission with its error.
+                    // Files are opened for reading, beside a program still writing them.
                     foreach (string f in files)
                     {
-                        using (var sourceStream = System.IO.File.Open(f, System.IO.FileMode.Open))
+                        using (var sourceStream = System.IO.File.Open(f, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
                         {
                             using (System.IO.BinaryReader reader = new System.IO.BinaryReader(sourceStream))
                             {
@@ -644,6 +643,7 @@ namespace IxreLio.DORMELIANet
                 }
                 catch (Exception ex) 
                 { 
+                    throw;
                 }
 
                 Settings.Log("SubmitIssue");

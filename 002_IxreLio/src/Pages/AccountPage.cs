@@ -95,6 +95,7 @@ namespace IxreLio.Pages
             // 3 / 5 = 51; the width keeps the image's aspect ratio.
             pbLogos.Height = (hSize - yMin) * 3 / 5;
             pbLogos.Width = imgSize.Width * pbLogos.Height / imgSize.Height;
+            pbLogos.Image?.Dispose();
             pbLogos.Image = imgSize;
             pbLogos.SizeMode = PictureBoxSizeMode.StretchImage;
             pt = pbLogos.Location;

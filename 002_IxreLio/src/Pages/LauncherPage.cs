@@ -67,8 +67,10 @@ namespace IxreLio.Pages {
 		protected void SetPictureBoxImage(PictureBox pb, byte[] image) {
 			try {
 				Bitmap bm;
-				using (var ms = new System.IO.MemoryStream(image)) {
-					bm = new Bitmap(ms);
+				// A bitmap read from a stream needs it while it lives, so a copy is kept.
+				using (var ms = new System.IO.MemoryStream(image))
+				using (var source = new Bitmap(ms)) {
+					bm = new Bitmap(source);
 				}
 				pb.Image = bm;
 			}

@@ -145,10 +145,13 @@ namespace IxreLio.Pages
                     }
                 }catch (Exception) { }
                 try { 
-                    // Failures here are swallowed, and the status updates below still run.
+                    // A failure here is shown, and the status updates below still run.
                     Directory.Delete(Launcher.GetInstallationFolder(act),true);
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    Launcher.ShowErrorMessage(Resources.UninstallAircraftFailed + ex.Message);
+                }
                 Launcher.UpdateChain.UpdateDeletedAircraftStatus(act);
                 // Core and EFB checks come after the aircraft's own files and status, because each
                 // keeps its folder while any matching aircraft still reports as installed. A throw
@@ -332,6 +335,9 @@ namespace IxreLio.Pages
         }
         private void CompleteLiveryLoading()
         {
+            // This is the only place that releases the scroll lock taken at the start of a loading
+            // pass, also when the pass opened no row.
+            liveriesList.ScrollLocked = false;
             if (m_currentRow == null)
             {
                 return;
@@ -348,9 +354,6 @@ namespace IxreLio.Pages
                 m_currentRow.SetLiveriesGap(lr.GetLiveriesGap());
             }
             m_currentRow = null;
-            // This is the only place that releases the scroll lock taken at the start of a loading
-            // pass.
-            liveriesList.ScrollLocked = false;
         }
 
         private void LoadLivery(DORMELIAUpdateChain.LiveryCacheItem livery)

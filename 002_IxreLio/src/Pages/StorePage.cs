@@ -311,7 +311,7 @@ public class StorePage : LauncherPage {
             return;
 
         Launcher.Settings.Log("Buying " + desc + " for " + lstDurations.SelectedItem.Name + " by " + lstPaymentMethod.SelectedItem.Name);
-        BuyWindow wnd = new BuyWindow(id, Launcher.Settings.User, (LicenseType)(byte)lstDurations.SelectedItem.ID, (PaymentType)(byte)lstPaymentMethod.SelectedItem.ID);
+        using BuyWindow wnd = new BuyWindow(id, Launcher.Settings.User, (LicenseType)(byte)lstDurations.SelectedItem.ID, (PaymentType)(byte)lstPaymentMethod.SelectedItem.ID);
         wnd.ShowDialog();
         // The button is disabled whatever the dialog's result.
         btnBuy.Enabled = false;
