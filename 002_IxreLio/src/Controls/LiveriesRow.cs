@@ -71,7 +71,7 @@ namespace IxreLio.Controls
         /// </summary>
         public int GetLiveriesGap()
         {
-            if (this.Controls.Count < 2)
+            if (this.Controls.Count < 3)
             {
                 return this.MinLiveryGap;
             }
