@@ -193,7 +193,7 @@ namespace IxreLio
             if (app.Status == IxreLio._Status.UpdateRequired)
             {
                 // The updater gets the package file name followed by the original arguments, each
-                // quoted. For example, "C:\x\pkg.zip" with args "-a" becomes "pkg.zip "-a"".
+                // quoted. For example, C:\x\pkg.zip with the argument -a becomes: pkg.zip "-a"
                 string arguments = Path.GetFileName(app.Package);
                 foreach (string arg in args)
                 {
