@@ -12,7 +12,7 @@ build=$root/002_IxreLio/bin/Debug/net48
 
 mkdir -p "$scratch/app"
 cp -r "$build/." "$scratch/app/"
-cp "$root/003_Updater/bin/Debug/net48/Updater.exe" "$scratch/app/"
+cp "$root/Updater/bin/Debug/net48/Updater.exe" "$scratch/app/"
 
 # The simulators' installs: Steam's MSFS 2020 and the Store's MSFS 2024.
 sim2020="$scratch/home/.config/Microsoft Flight Simulator"

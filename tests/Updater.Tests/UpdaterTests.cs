@@ -22,7 +22,7 @@ public class UpdaterTests
         string dir = Path.Combine(Path.GetTempPath(), "updater-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(dir, "LiveriesCache"));
         Directory.CreateDirectory(Path.Combine(dir, "Docs"));
-        File.Copy(Path.Combine(Root, "..", "003_Updater", "bin", "Debug", "net48", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
+        File.Copy(Path.Combine(Root, "..", "Updater", "bin", "Debug", "net48", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
         File.Copy(Build("Updater.Tests/FakeLauncher", "IxreLio.exe"), Path.Combine(dir, "IxreLio.exe"));
         File.WriteAllText(Path.Combine(dir, "old.txt"), "old");
         File.WriteAllText(Path.Combine(dir, "Docs", "old.pdf"), "old");

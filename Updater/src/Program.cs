@@ -4,7 +4,7 @@ namespace Updater;
 public static class Program
 {
     static string[] filesToExclude = new string[] { "Settings.dormelia", "Updater." };
-    static string[] foldersToExclute = new string[] { "LiveriesCache" };
+    static string[] foldersToExclude = new string[] { "LiveriesCache" };
     static void Main(string[] args)
     {
         if (args.Length < 1)
@@ -46,16 +46,16 @@ public static class Program
                 {
                     foreach (var folder in Directory.EnumerateDirectories(AppDomain.CurrentDomain.BaseDirectory))
                     {
-                        bool exclude = true;
-                        foreach (var folderToEx in foldersToExclute)
+                        bool delete = true;
+                        foreach (var folderToEx in foldersToExclude)
                         {
                             if (folder == AppDomain.CurrentDomain.BaseDirectory + folderToEx)
                             {
-                                exclude = false;
+                                delete = false;
                                 break;
                             }
                         }
-                        if (exclude)
+                        if (delete)
                         {
                             Directory.Delete(folder, true);
                         }
