@@ -146,7 +146,7 @@ namespace IxreLio.Controls
 
 			// Content pixels per slider pixel. With 600 px of items, a list 160 px high and a 100 px
 			// slider range this is 4.4.
-			m_lengthPerPixel = scrollBar.Visible ? (double)(GetItemsHeight() - ClientRectangle.Height) / (double)m_sliderRange : 0;
+			m_lengthPerPixel = scrollBar.Visible ? (double)(GetItemsHeight() - ClientRectangle.Height) / m_sliderRange : 0;
 		}
 
 		private void ArrangeScrollBar()
@@ -284,7 +284,7 @@ namespace IxreLio.Controls
 				int height = nextItem.Bounds.Y < ClientRectangle.Height ? nextItem.Bounds.Height - (ClientRectangle.Height - nextItem.Bounds.Y) : nextItem.Bounds.Height;
 				// Convert content pixels to slider pixels, rounded to the nearest. 50 / 4.4 + 0.5
 				// gives 11.
-				int shift = (int)((double)height / m_lengthPerPixel + 0.5);
+				int shift = (int)(height / m_lengthPerPixel + 0.5);
 				sBounds.Y += shift;
 
 				m_itemsShift += height;
@@ -323,7 +323,7 @@ namespace IxreLio.Controls
 				// If the item crosses the top edge, -Y brings it exactly to the top. The negative
 				// shift moves the items down.
 				int height = (prev.Bounds.Y + prev.Bounds.Height) > ClientRectangle.Y ? -prev.Bounds.Y : prev.Bounds.Height;
-				int shift = (int)((double)height / m_lengthPerPixel + 0.5);
+				int shift = (int)(height / m_lengthPerPixel + 0.5);
 				sBounds.Y -= shift;
 
 				m_itemsShift -= height;

@@ -74,8 +74,8 @@ namespace IxreLio
             Aircraft ac = Launcher.FindAircraft((byte)si.ID, si.Type);
             if (ac == null)
                 return;
-            string Folder = Launcher.GetInstallationFolder(ac) + "\\" + Launcher.Settings.Docs;
-            System.Diagnostics.Process.Start("explorer.exe", Folder);
+            string folder = Launcher.GetInstallationFolder(ac) + "\\" + Launcher.Settings.Docs;
+            System.Diagnostics.Process.Start("explorer.exe", folder);
         }
 
         private void EnableButtons()
@@ -96,8 +96,8 @@ namespace IxreLio
             // Update only when UMC reports a newer version.
             try
             {
-                string CurrentInstalledVersion = GetInstalledLiveryVersion(l.Livery, l.Type);
-                btnUpdate.Enabled = Launcher.UMC.IsThereUpdate(l.Livery, si.Type, CurrentInstalledVersion);
+                string currentInstalledVersion = GetInstalledLiveryVersion(l.Livery, l.Type);
+                btnUpdate.Enabled = Launcher.UMC.IsThereUpdate(l.Livery, si.Type, currentInstalledVersion);
                 btnUninstall.Enabled = true;
             }
             catch (Exception)
@@ -223,8 +223,8 @@ namespace IxreLio
                 if (item == null)
                     return;
                 _ = (CBSimStringItem)cbProduct.SelectedItem;
-                string InstallationFolder = GetInstallationFolder(item.Livery, item.Type);
-                new LiveryDownloadProgress(Launcher, InstallationFolder, new DORMELIAUpdateChain.LiveryCacheItem(item.Livery), item.Type).Start();
+                string installationFolder = GetInstallationFolder(item.Livery, item.Type);
+                new LiveryDownloadProgress(Launcher, installationFolder, new DORMELIAUpdateChain.LiveryCacheItem(item.Livery), item.Type).Start();
             }
             catch (Exception e)
             {

@@ -82,14 +82,14 @@ public class Server
         }
     }
 
-    public void Check(string user, string device, Random commandHashRnd)
+    public void Check(string user, string device, Random junkGenerator)
     {
         foreach (ServerData sd in m_servers)
         {
             sd.Ping();
             if (!sd.Disabled)
             {
-                sd.Check(user, device, commandHashRnd);
+                sd.Check(user, device, junkGenerator);
             }
         }
     }
@@ -158,7 +158,7 @@ public class Server
             return s;
         }
 
-        public void Check(string user, string device, Random commandHashRnd)
+        public void Check(string user, string device, Random junkGenerator)
         {
             // Create a TCP/IP socket.  
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -180,7 +180,7 @@ public class Server
                 s.ReceiveTimeout = Timeout;
                 s.SendTimeout = Timeout;
 
-                AcceptFilesCmd cmd = new AcceptFilesCmd(user, device, s, commandHashRnd);
+                AcceptFilesCmd cmd = new AcceptFilesCmd(user, device, s, junkGenerator);
                 cmd.Send(true);
 
                 AcceptFiles = (cmd.Get() == AcceptFilesResult.Yes);

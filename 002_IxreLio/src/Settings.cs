@@ -22,7 +22,7 @@ namespace IxreLio
         const int min_amount_of_sound_files = 30;
 
         const string _settings = "Settings.dormelia";
-        const string _r = "settings";
+        const string _root = "settings";
         const string _user = "mail";
         const string _license_expired_msg = "license_expired_shown";
 
@@ -292,7 +292,7 @@ namespace IxreLio
 
         private XmlNode GetRootChild(XmlDocument doc, string name)
         {
-            return doc.SelectSingleNode("settings/" + name);
+            return doc.SelectSingleNode(_root + "/" + name);
         }
 
         public void Load()
@@ -358,7 +358,7 @@ namespace IxreLio
             try
             {
                 var xd = new XmlDocument();
-                var xr = xd.CreateElement(_r);
+                var xr = xd.CreateElement(_root);
                 xd.AppendChild(xr);
 
                 var xu = xd.CreateElement(_user);

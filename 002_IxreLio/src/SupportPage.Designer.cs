@@ -16,7 +16,7 @@ namespace IxreLio
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
-        private FlatComboBox cbCategoreis;
+        private FlatComboBox cbCategories;
 
         private OnlyEnglishTextBox tbDescription;
         private System.Windows.Forms.Label lFiles;
@@ -58,7 +58,7 @@ namespace IxreLio
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.cbCategoreis = new global::IxreLio.FlatComboBox();
+            this.cbCategories = new global::IxreLio.FlatComboBox();
             this.tbDescription = new global::IxreLio.Controls.OnlyEnglishTextBox();
             this.lFiles = new System.Windows.Forms.Label();
             this.tbFiles = new System.Windows.Forms.TextBox();
@@ -78,17 +78,17 @@ namespace IxreLio
             this.panBottom.SuspendLayout();
             this.SuspendLayout();
             // 
-            // cbCategoreis
+            // cbCategories
             // 
-            this.cbCategoreis.BackColor = System.Drawing.Color.Transparent;
-            this.cbCategoreis.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(32)))), ((int)(((byte)(150)))), ((int)(((byte)(253)))));
-            this.cbCategoreis.BorderThickness = 1;
-            this.cbCategoreis.Font = new System.Drawing.Font("Segoe UI", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            this.cbCategoreis.Location = new System.Drawing.Point(159, 108);
-            this.cbCategoreis.Name = "cbCategoreis";
-            this.cbCategoreis.Size = new System.Drawing.Size(712, 20);
-            this.cbCategoreis.TabIndex = 2;
-            this.cbCategoreis.TriangleGap = 4;
+            this.cbCategories.BackColor = System.Drawing.Color.Transparent;
+            this.cbCategories.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(32)))), ((int)(((byte)(150)))), ((int)(((byte)(253)))));
+            this.cbCategories.BorderThickness = 1;
+            this.cbCategories.Font = new System.Drawing.Font("Segoe UI", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+            this.cbCategories.Location = new System.Drawing.Point(159, 108);
+            this.cbCategories.Name = "cbCategories";
+            this.cbCategories.Size = new System.Drawing.Size(712, 20);
+            this.cbCategories.TabIndex = 2;
+            this.cbCategories.TriangleGap = 4;
             // 
             // tbDescription
             // 
@@ -223,7 +223,7 @@ namespace IxreLio
             this.panBottom.Controls.Add(this.lSelectSim);
             this.panBottom.Controls.Add(this.tbFiles);
             this.panBottom.Controls.Add(this.lFiles);
-            this.panBottom.Controls.Add(this.cbCategoreis);
+            this.panBottom.Controls.Add(this.cbCategories);
             this.panBottom.Controls.Add(this.tbDescription);
             this.panBottom.Controls.Add(this.btnAdd);
             this.panBottom.Controls.Add(this.clvKnownIssues);

@@ -32,7 +32,7 @@ namespace IxreLio
             KnownIssuesChecked = false;
             clvKnownIssues.OnScrolledDown += ClvKnownIssues_OnScrolledDown;
             Categories = new List<IssueCategory>();
-            cbCategoreis.SelectedIndexChanged += CbCategoreis_SelectedIndexChanged;
+            cbCategories.SelectedIndexChanged += CbCategories_SelectedIndexChanged;
 
             addIssueFilesDlg.Multiselect = true;
             addIssueFilesDlg.RestoreDirectory = true;
@@ -82,8 +82,8 @@ namespace IxreLio
         {
             ClearKnownIssues();
 
-            var si = (CBStringItem)cbCategoreis.SelectedItem;
-            if (si == null || si.ID == -1)
+            var si = (CBStringItem)cbCategories.SelectedItem;
+            if (si == null || si.ID == _select_tag)
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace IxreLio
             clvKnownIssues.EnableScrollDownCheck();
         }
 
-        private void CbCategoreis_SelectedIndexChanged(object sender, EventArgs e)
+        private void CbCategories_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The known issues are loaded first, so Submit follows their reset reading state.
             LoadKnownIssues();
@@ -127,8 +127,8 @@ namespace IxreLio
 
         private void EnableUserControls()
         {
-            var si = (CBStringItem)cbCategoreis.SelectedItem;
-            btnAdd.Enabled = si != null && si?.ID != -1;
+            var si = (CBStringItem)cbCategories.SelectedItem;
+            btnAdd.Enabled = si != null && si?.ID != _select_tag;
             tbDescription.Enabled = btnAdd.Enabled;
             tbFiles.Enabled = btnAdd.Enabled;
             clvKnownIssues.Enabled = btnAdd.Enabled;
@@ -150,13 +150,13 @@ namespace IxreLio
             tbFiles.Text = "";
 
             if (reloadIssues)
-                CbCategoreis_SelectedIndexChanged(this, null);
+                CbCategories_SelectedIndexChanged(this, null);
         }
 
         private void SetupInitialState()
         {
-            if (cbCategoreis.ItemsCount != 0)
-                cbCategoreis.SelectItem(0);
+            if (cbCategories.ItemsCount != 0)
+                cbCategories.SelectItem(0);
 
             CleanAndReload(false);
         }
@@ -173,11 +173,11 @@ namespace IxreLio
                 filesToSubmit.Clear();
                 Categories.Clear();
                 ClearKnownIssues();
-                cbCategoreis.Clear();
+                cbCategories.Clear();
 
                 // The ID -1 item is always first, so index 0 means no category is chosen.
                 // EnableUserControls and btnSubmit_Click both test for -1.
-                cbCategoreis.AddItem(new CBStringItem(global::IxreLio.Properties.Resources.SelectIssueCategory, -1));
+                cbCategories.AddItem(new CBStringItem(global::IxreLio.Properties.Resources.SelectIssueCategory, _select_tag));
 
                 try
                 {
@@ -202,11 +202,11 @@ namespace IxreLio
                         continue;
                     }
 
-                    cbCategoreis.AddItem(new CBStringItem(issueCategory.Name, issueCategory.ID));
+                    cbCategories.AddItem(new CBStringItem(issueCategory.Name, issueCategory.ID));
                 }
 
                 if (commonIssueCategory != null)
-                    cbCategoreis.AddItem(new CBStringItem(commonIssueCategory.Name, commonIssueCategory.ID));
+                    cbCategories.AddItem(new CBStringItem(commonIssueCategory.Name, commonIssueCategory.ID));
 
                 SetupInitialState();
             }
@@ -230,11 +230,11 @@ namespace IxreLio
         {
             try
             {
-                var si = (CBStringItem)cbCategoreis.SelectedItem;
+                var si = (CBStringItem)cbCategories.SelectedItem;
 
                 // Nothing is sent while the ID -1 category is selected, or with neither a
                 // description nor a file.
-                if (si.ID == -1 || (tbDescription.Text == "" && filesToSubmit.Count == 0))
+                if (si.ID == _select_tag || (tbDescription.Text == "" && filesToSubmit.Count == 0))
                     return;
 
                 Launcher.UMC.SubmitIssue(CurrentAircraft.ID, si.ID, tbDescription.Text, filesToSubmit);
@@ -323,7 +323,7 @@ namespace IxreLio
         public override void SetAircraft(Aircraft a)
         {
             this.CurrentAircraft = a;
-            topPanel.BackgroundImage = GetBgkImage(true);
+            topPanel.BackgroundImage = GetBackgroundImage(true);
 
             // Called directly to lay out the new aircraft name. topPanel_Resize does nothing until
             // an aircraft is set.
@@ -395,17 +395,17 @@ namespace IxreLio
             btn2024.Location = loc;
 
             // The column is 60% of the panel. For example, 0.6 * 1040 = 624.
-            cbCategoreis.Width = (int)(_controls_width_rate * panBottom.Width);
-            loc = cbCategoreis.Location;
-            loc.X = (panBottom.Width - cbCategoreis.Width) / 2;
-            cbCategoreis.Location = loc;
+            cbCategories.Width = (int)(_controls_width_rate * panBottom.Width);
+            loc = cbCategories.Location;
+            loc.X = (panBottom.Width - cbCategories.Width) / 2;
+            cbCategories.Location = loc;
 
-            clvKnownIssues.Width = cbCategoreis.Width;
+            clvKnownIssues.Width = cbCategories.Width;
             loc = clvKnownIssues.Location;
-            loc.X = cbCategoreis.Location.X;
+            loc.X = cbCategories.Location.X;
             clvKnownIssues.Location = loc;
 
-            tbDescription.Width = cbCategoreis.Width;
+            tbDescription.Width = cbCategories.Width;
             loc = tbDescription.Location;
             loc.X = clvKnownIssues.Location.X;
             tbDescription.Location = loc;
@@ -427,7 +427,7 @@ namespace IxreLio
             loc = btnAdd.Location;
             loc.Y = tbFiles.Location.Y;
             // The right edge of btnDeleteAll lines up with the right edge of the category combo.
-            loc.X = cbCategoreis.Location.X + cbCategoreis.Width
+            loc.X = cbCategories.Location.X + cbCategories.Width
                   - (btnAdd.Width + offset + btnDeleteAll.Width);
             btnAdd.Location = loc;
             btnAdd.UpdateState();
@@ -455,7 +455,7 @@ namespace IxreLio
             loc.Y += (panBottom.Height - loc.Y - btnSubmit.Height) / 2;
             btnSubmit.Location = loc;
 
-            cbCategoreis.Arrange();
+            cbCategories.Arrange();
 
             this.ResumeDrawing();
         }

@@ -103,11 +103,11 @@ namespace IxreLio.Controls
         {
             if (e.Button == MouseButtons.Left && m_move)
             {
-                Point Loc = MainWindow.Location;
+                Point location = MainWindow.Location;
                 // The press point is kept in bar coordinates. The bar moves with the form, so the
                 // cursor's offset from that point equals how far to move the form.
-                Loc.Offset(e.X - m_X, e.Y - m_Y);
-                MainWindow.Location = Loc;
+                location.Offset(e.X - m_X, e.Y - m_Y);
+                MainWindow.Location = location;
             }
         }
 

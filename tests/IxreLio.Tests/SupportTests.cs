@@ -16,7 +16,7 @@ public class SupportTests
 {
     static SupportPage Page(Launcher app) => Run.Get<SupportPage>(app, "supportPage");
 
-    static FlatComboBox Categories(Launcher app) => Run.Get<FlatComboBox>(Page(app), "cbCategoreis");
+    static FlatComboBox Categories(Launcher app) => Run.Get<FlatComboBox>(Page(app), "cbCategories");
 
     static bool CanSubmit(Launcher app) => Run.Get<Button>(Page(app), "btnSubmit").Enabled;
 

@@ -60,11 +60,11 @@ namespace IxreLio.Controls {
 			// below, e.g. a row of 20 plus three children of 20 gives 80.
 			if (!Selected())
 				return base.TotalHeight(itemsGap);
-			int Height = 0;
+			int childrenHeight = 0;
 			foreach (DORMELIAAircraftTreeItem aircraft in Aircrafts) {
-				Height += aircraft.TotalHeight(itemsGap);
+				childrenHeight += aircraft.TotalHeight(itemsGap);
 			}
-			return Height + base.TotalHeight(itemsGap);
+			return childrenHeight + base.TotalHeight(itemsGap);
 		}
 
 		public override void Draw(int X, int Y, int itemsGap) {
@@ -73,12 +73,12 @@ namespace IxreLio.Controls {
 			if (!Selected())
 				return;
 			// start Y offset from bottom of family item
-			int YOffset = Y + base.TotalHeight(itemsGap);
+			int yOffset = Y + base.TotalHeight(itemsGap);
 			for (int i = 0; i < Aircrafts.Count; i++) {
 				// Children are indented by the family row's height. Each step advances by the same
 				// TotalHeight that the layout sums.
-				Aircrafts[i].Draw(X + base.Height, YOffset, itemsGap);
-				YOffset += Aircrafts[i].TotalHeight(itemsGap);
+				Aircrafts[i].Draw(X + base.Height, yOffset, itemsGap);
+				yOffset += Aircrafts[i].TotalHeight(itemsGap);
 			}
 		}
 	}

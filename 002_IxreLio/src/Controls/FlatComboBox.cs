@@ -170,12 +170,12 @@ namespace IxreLio
                 var item = lb.Items[e.Index];
                 e.DrawBackground();
                 e.DrawFocusRectangle();
-                float ItemWidth = e.Graphics.MeasureString(item.ToString(), e.Font).Width;
+                float itemWidth = e.Graphics.MeasureString(item.ToString(), e.Font).Width;
                 Rectangle rect = lb.GetItemRectangle(e.Index);
                 rect.Width = textBox.Width;
                 // Nudges the text right by 1 px per 100 px of measured width, minimum 1: 250 px
                 // gives 2, 60 px gives 1.
-                rect.X += (int)(ItemWidth / 100) == 0 ? 1 : (int)(ItemWidth / 100);
+                rect.X += (int)(itemWidth / 100) == 0 ? 1 : (int)(itemWidth / 100);
                 e.Graphics.DrawString(item.ToString(), e.Font, brush, rect, sf);
             }
         }

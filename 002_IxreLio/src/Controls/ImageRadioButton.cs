@@ -74,10 +74,10 @@ namespace IxreLio.Controls
                     if (rb != this)
                         rb.Release();
 
-            bool OnPressedAction = !Pressed();
+            bool wasReleased = !Pressed();
             m_current = PressedColor;
             Invalidate();
-            if (OnPressedAction)
+            if (wasReleased)
                 OnPressed();
         }
 

@@ -94,7 +94,7 @@ namespace IxreLio.DORMELIANet
                 }
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 CurrentRegStatus = RegistrationStatus.Failed;
                 CurrentConfStatus = ConfirmationStatus.Unknown;
@@ -137,7 +137,7 @@ namespace IxreLio.DORMELIANet
                 cmd.Get(licenses);
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -170,7 +170,7 @@ namespace IxreLio.DORMELIANet
                 Settings.Log("Done");
                 return res;
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -199,7 +199,7 @@ namespace IxreLio.DORMELIANet
                 cmd.Get(liveries, Settings);
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -267,7 +267,7 @@ namespace IxreLio.DORMELIANet
                 }
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -323,7 +323,7 @@ namespace IxreLio.DORMELIANet
                 Update(new UpdateDeprecatedHardwareCmd(Settings.User, Settings.SysInfo.MACAddress, Socket, JunkGenerator));
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -372,7 +372,7 @@ namespace IxreLio.DORMELIANet
                 }
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -424,7 +424,7 @@ namespace IxreLio.DORMELIANet
                 CurrentRegStatus = RegistrationStatus.Registered;
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -453,7 +453,7 @@ namespace IxreLio.DORMELIANet
                 Settings.Log("Done");
                 return res;
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -585,8 +585,6 @@ namespace IxreLio.DORMELIANet
 
         public void GetIssueCategories(System.Collections.Generic.List<IssueCategory> categories)
         {
-            var client = new System.Net.Http.HttpClient();
-
             try
             {
                 Settings.Log("GetIssueCategories");
@@ -631,12 +629,12 @@ namespace IxreLio.DORMELIANet
                         {
                             using (System.IO.BinaryReader reader = new System.IO.BinaryReader(sourceStream))
                             {
-                                IssueFile IF = new IssueFile(System.IO.Path.GetFileName(f), null);
-                                IF.Data = new byte[sourceStream.Length];
+                                IssueFile issueFile = new IssueFile(System.IO.Path.GetFileName(f), null);
+                                issueFile.Data = new byte[sourceStream.Length];
                                 // Each attachment is read whole into one array sized from the
                                 // stream length.
-                                reader.Read(IF.Data, 0, IF.Data.Length);
-                                finalFiles.Add(IF);
+                                reader.Read(issueFile.Data, 0, issueFile.Data.Length);
+                                finalFiles.Add(issueFile);
                             }
                         }
                     }
@@ -656,7 +654,7 @@ namespace IxreLio.DORMELIANet
                     throw new Exception("Failed to submit issue");
                 Settings.Log("Done");
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -713,7 +711,7 @@ namespace IxreLio.DORMELIANet
                 Settings.Log("Done");
                 return res;
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }
@@ -741,7 +739,7 @@ namespace IxreLio.DORMELIANet
                 Settings.Log("Done");
                 return res;
             }
-            catch (System.Net.Sockets.SocketException socketExceLauncher)
+            catch (System.Net.Sockets.SocketException se)
             {
                 throw new Exception(Properties.Resources.ConnectionFailed);
             }

@@ -89,14 +89,14 @@ namespace IxreLio.Pages
             pt.Y = hBottom + hGap;
             cfActivationCode.Location = pt;
             int yMin = pt.Y + cfActivationCode.Height;
-            var imgSize = Properties.Resources.simMarket;
-            imgSize.MakeTransparent();
+            var logo = Properties.Resources.simMarket;
+            logo.MakeTransparent();
             // The logo takes three fifths of the height left below the fields, e.g. (293 - 207) *
             // 3 / 5 = 51; the width keeps the image's aspect ratio.
             pbLogos.Height = (hSize - yMin) * 3 / 5;
-            pbLogos.Width = imgSize.Width * pbLogos.Height / imgSize.Height;
+            pbLogos.Width = logo.Width * pbLogos.Height / logo.Height;
             pbLogos.Image?.Dispose();
-            pbLogos.Image = imgSize;
+            pbLogos.Image = logo;
             pbLogos.SizeMode = PictureBoxSizeMode.StretchImage;
             pt = pbLogos.Location;
             pt.X = (Width - pbLogos.Width) / 2;

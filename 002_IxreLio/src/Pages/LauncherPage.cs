@@ -22,7 +22,7 @@ namespace IxreLio.Pages {
 		protected LauncherPage() {
 		}
 
-		protected Bitmap GetBgkImage(bool lib) {
+		protected Bitmap GetBackgroundImage(bool lib) {
 			if (CurrentAircraft == null) {
 				// With no aircraft or an unknown name, the family picture is used and lib is
 				// ignored.

@@ -64,7 +64,7 @@ namespace IxreLio.Pages
             base.SetAircraft(a);
             // The name and buttons are set first so the size handlers lay out the new text and
             // sizes. Liveries load last.
-            PreapreTopPanel();
+            PrepareTopPanel();
             TopAircraftPanel_SizeChanged(this, null);
             BottomAircraftPanel_SizeChanged(this, null);
             ChangeAircraft();
@@ -374,7 +374,7 @@ namespace IxreLio.Pages
                 // Three columns with four gaps share the list width. If ActualWidth is 1008,
                 // MinLiveryGap is 12 and the avatar is 640x360, then (1008 - 48) / 3 = 320, the
                 // rate is 0.5 and every holder is 320x180.
-                double rate = (double)((liveriesList.ActualWidth - m_currentRow.MinLiveryGap * 4) / 3) / livery.Avatar.Width;
+                double rate = (double)((liveriesList.ActualWidth - m_currentRow.MinLiveryGap * (_desired_cols + 1)) / _desired_cols) / livery.Avatar.Width;
                 DesiredSize = new((int)(livery.Avatar.Width * rate), (int)(livery.Avatar.Height * rate));
 
             }
@@ -424,10 +424,10 @@ namespace IxreLio.Pages
             ShowCurrentBuildsVersion();
         }
 
-        private void PreapreTopPanel()
+        private void PrepareTopPanel()
         {
             ControlHelper.SuspendDrawing(this);
-            topAircraftsPanel.BackgroundImage = GetBgkImage(true);          
+            topAircraftsPanel.BackgroundImage = GetBackgroundImage(true);          
             lAircraftName.Text = CurrentAircraft?.PublicName;
             UpdateAircraftButtonAndBuildState(SimType.MSFS2020);
             UpdateAircraftButtonAndBuildState(SimType.MSFS2024);
@@ -457,10 +457,10 @@ namespace IxreLio.Pages
             if (Launcher.Settings.AirlinesCache.GetLiveries(CurrentAircraft!.ID, false).Count > 0)
             {
 
-                CollectLiveriesProgress pro = new(Launcher, CurrentAircraft.ID);
-                pro.OnLiveryLoaded += OnLiveryLoaded;
-                pro.OnLoadingCompleted += OnLoadingCompleted;
-                pro.Start();
+                CollectLiveriesProgress progress = new(Launcher, CurrentAircraft.ID);
+                progress.OnLiveryLoaded += OnLiveryLoaded;
+                progress.OnLoadingCompleted += OnLoadingCompleted;
+                progress.Start();
             }
             else
             {

@@ -50,19 +50,19 @@ public class StorePage : LauncherPage {
     private void LstDurations_OnItemChanged(int itemID) {
         uint price = 0;
         LicenseType type = (LicenseType)(byte)itemID;
-        int family = -1;
+        int objectID = ObjectLicenses._invalid_object_id;
 
         if(CurrentAircraft != null)
-            family = CurrentAircraft.ID;
+            objectID = CurrentAircraft.ID;
 
         // Family is checked last, so it wins if both are set; SetAircraft and SetFamily each clear
         // the other to keep just one active. The price stays 0 when no licence of the chosen type
         // exists for the object.
         if(Family != null)
-            family = Family.ID;
+            objectID = Family.ID;
 
         foreach(ObjectLicenses licenses in Launcher.ObjectLicenses) {
-            if(licenses.ObjectID != family)
+            if(licenses.ObjectID != objectID)
                 continue;
             bool found = false;
             foreach(ObjectLicenses.License license in licenses.Licenses)
@@ -150,7 +150,7 @@ public class StorePage : LauncherPage {
         // Clearing Family matters because the duration handler and btnBuy_Click let a non-null
         // Family override CurrentAircraft.
         Family = null;
-        topPanel.BackgroundImage = GetBgkImage(false);
+        topPanel.BackgroundImage = GetBackgroundImage(false);
         lName.Text = a.PublicName;
         lACList.Visible = false;
         lstDurations.Set(GetLicensesArray(false), Resources.SelectPurchaseOptions, 0);
@@ -185,7 +185,7 @@ public class StorePage : LauncherPage {
         this.SuspendDrawing();
         Family = af;
         CurrentAircraft = null;
-        topPanel.BackgroundImage = GetBgkImage(false);
+        topPanel.BackgroundImage = GetBackgroundImage(false);
         lBuyError.Visible = false;
         lName.Text = af.PurchaseName;
         lACList.Visible = true;
