@@ -7,7 +7,7 @@
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
 scratch=${SCRATCH:-/tmp/dormelia}
-build=$root/002_IxreLio/bin/Debug/net48
+build=$root/IxreLio/bin/Debug/net48
 [ -f "$build/IxreLio.exe" ] || dotnet build "$root/IxreLio.sln" >/dev/null
 
 mkdir -p "$scratch/app"

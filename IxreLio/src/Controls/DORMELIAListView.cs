@@ -26,7 +26,7 @@ namespace IxreLio.Controls
 		[Browsable(true), Category("Scroll Bar Appearance")]
 		public Color SliderColor { get; set; }
 		[Browsable(true), Category("Scroll Bar Appearance")]
-		public int ScrollBarThicknes { get; set; }
+		public int ScrollBarThickness { get; set; }
 		[Browsable(true), Category("Scroll Bar Appearance")]
 		public int ScrollBarRightShift { get; set; }
 		[Browsable(true), Category("Scroll Bar Appearance")]
@@ -34,7 +34,7 @@ namespace IxreLio.Controls
 		[Browsable(true), Category("Scroll Bar Appearance"), DefaultValue(false)]
 		public bool SmoothScrolling { get; set; }
 
-		private bool ScrollDownCHeckEnabled { get; set; }
+		private bool ScrollDownCheckEnabled { get; set; }
 
 		[Browsable(true), Category("Scroll Bar Appearance"), DefaultValue(false)]
 		public bool AlwaysShowScrollBar { get; set; }
@@ -72,7 +72,7 @@ namespace IxreLio.Controls
 		{
 			InitializeComponent();
 			MouseWheel += DORMELIAListView_MouseWheel;
-			ScrollDownCHeckEnabled = false;
+			ScrollDownCheckEnabled = false;
 		}
 
 		private void DORMELIAListView_MouseWheel(object sender, MouseEventArgs e)
@@ -104,7 +104,7 @@ namespace IxreLio.Controls
 
 		public void Clear()
 		{
-			ScrollDownCHeckEnabled = false;
+			ScrollDownCheckEnabled = false;
 			foreach (var item in m_items)
 			{
 				Controls.Remove(item.Control());
@@ -156,10 +156,10 @@ namespace IxreLio.Controls
 
 			Rectangle sBarBounds = new Rectangle();
 
-			sBarBounds.Width	= ScrollBarThicknes;
+			sBarBounds.Width	= ScrollBarThickness;
 			sBarBounds.Height	= ClientRectangle.Height - 2 * ScrollBarVerticalShift;
 			sBarBounds.Y		= ScrollBarVerticalShift;
-			sBarBounds.X		= ClientRectangle.Width - ScrollBarRightShift - ScrollBarThicknes;
+			sBarBounds.X		= ClientRectangle.Width - ScrollBarRightShift - ScrollBarThickness;
 
 			scrollBar.Bounds	= sBarBounds;
 
@@ -253,7 +253,7 @@ namespace IxreLio.Controls
 			// with m_maxPos.
 			if(GetScrollUpperPos() + sBounds.Y + m_halfSlider >= m_maxPos)
 			{
-				if(ScrollDownCHeckEnabled)
+				if(ScrollDownCheckEnabled)
 					OnScrolledDown();
 				// Drop any leftover fraction so it does not carry past the end.
 				m_itemsShift = 0;
@@ -274,7 +274,7 @@ namespace IxreLio.Controls
 				nextItem = GetNextInvisibleItem(true);
 				if (nextItem == null)
 				{
-					if (ScrollDownCHeckEnabled)
+					if (ScrollDownCheckEnabled)
 						OnScrolledDown();
 					return;
 				}
@@ -293,7 +293,7 @@ namespace IxreLio.Controls
 			slider.Bounds = sBounds;
 			MoveItems();
 
-			if (ScrollDownCHeckEnabled && nextItem == m_items[m_items.Count - 1])
+			if (ScrollDownCheckEnabled && nextItem == m_items[m_items.Count - 1])
 				OnScrolledDown();
 		}
 
@@ -395,7 +395,7 @@ namespace IxreLio.Controls
 
 		public void EnableScrollDownCheck()
 		{
-			ScrollDownCHeckEnabled = true;
+			ScrollDownCheckEnabled = true;
 			// When all items fit, no scroll can reach the bottom, so signal now.
 			if (!scrollBar.Visible)
 				OnScrolledDown();

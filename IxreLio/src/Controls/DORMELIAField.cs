@@ -44,11 +44,11 @@ namespace IxreLio.Controls {
 		[Browsable(true), Category(_catTextProps)]
 		public bool ValidateMail { get; set; }
 		private const string _catButtonProps = "Button properties";
-		[Browsable(true), Category("Button properties")]
+		[Browsable(true), Category(_catButtonProps)]
 		public int ButtonWidth { get; set; }
-		[Browsable(true), Category("Button properties")]
+		[Browsable(true), Category(_catButtonProps)]
 		public string ButtonCaption { get; set; }
-		[Browsable(true), Category("Button properties")]
+		[Browsable(true), Category(_catButtonProps)]
 		public Font ButtonFont { get; set; }
 		private const double _button_gap = 0.125; // Percentage of the button width to use as gap
 		private const double _caption_gap = 0.25; // Percentage of a given text height to use gaps above and below it
@@ -111,7 +111,7 @@ namespace IxreLio.Controls {
 			UpdateState();
 		}
 
-		private System.ComponentModel.DataAnnotations.EmailAddressAttribute m_eaa 
+		private System.ComponentModel.DataAnnotations.EmailAddressAttribute m_mailValidator 
 			= new System.ComponentModel.DataAnnotations.EmailAddressAttribute();
 
 		public void SetValue(string value, bool enableButton, bool disableIfEmptyOnly) {
@@ -125,7 +125,7 @@ namespace IxreLio.Controls {
 		private bool IsValidEmail(string email) {
 			try {
 				// Any exception from validation counts as an invalid address.
-				return m_eaa.IsValid(email);
+				return m_mailValidator.IsValid(email);
 			} catch { return false; }
 		}
 		private void btnAction_Click(object sender, EventArgs e) {

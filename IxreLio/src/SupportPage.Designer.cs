@@ -171,7 +171,7 @@ namespace IxreLio
             this.clvKnownIssues.Name = "clvKnownIssues";
             this.clvKnownIssues.ScrollBackColor = System.Drawing.Color.DimGray;
             this.clvKnownIssues.ScrollBarRightShift = 5;
-            this.clvKnownIssues.ScrollBarThicknes = 8;
+            this.clvKnownIssues.ScrollBarThickness = 8;
             this.clvKnownIssues.ScrollBarVerticalShift = 5;
             this.clvKnownIssues.ScrollLocked = false;
             this.clvKnownIssues.ScrollWheelGrow = 3;

@@ -130,8 +130,8 @@ namespace IxreLio.Controls
 
                 // The image is rescaled into a new square bitmap on every paint, freed after it.
                 using Bitmap img = new Bitmap(imageSize, imageSize);
-                using (Graphics iimg = Graphics.FromImage(img))
-                    iimg.DrawImage(Image, 0, 0, imageSize, imageSize);
+                using (Graphics imageGraphics = Graphics.FromImage(img))
+                    imageGraphics.DrawImage(Image, 0, 0, imageSize, imageSize);
 
                 img.MakeTransparent();
 

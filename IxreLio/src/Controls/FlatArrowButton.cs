@@ -17,7 +17,7 @@ namespace IxreLio.Controls
         private const byte _shift = 40;
         private const int _width = 2;
 
-        private SolidBrush m_bgkBrush = new SolidBrush(AppearanceSettings.MainColor);
+        private SolidBrush m_backgroundBrush = new SolidBrush(AppearanceSettings.MainColor);
         private Pen m_mouseOver;
         private Pen m_pressed;
         private Pen m_disabledPen = new Pen(Color.Gray, _width);
@@ -116,7 +116,7 @@ namespace IxreLio.Controls
         protected override void OnPaint(PaintEventArgs pevent)
         {
             base.OnPaint(pevent);
-            pevent.Graphics.FillRectangle(m_bgkBrush, ClientRectangle);
+            pevent.Graphics.FillRectangle(m_backgroundBrush, ClientRectangle);
             // The background is always MainColor. Only the pen reflects the enabled and mouse
             // state.
             Pen pen = (Enabled == false) ? m_disabledPen : m_currentPen;

@@ -67,7 +67,7 @@ namespace IxreLio.Controls
             Visible = true;
         }
 
-        public virtual void RemoveFromVisivleArea()
+        public virtual void RemoveFromVisibleArea()
         {
             Visible = false;
         }

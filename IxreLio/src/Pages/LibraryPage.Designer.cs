@@ -259,7 +259,7 @@ namespace IxreLio.Pages
             liveriesList.Name = "liveriesList";
             liveriesList.ScrollBackColor = Color.FromArgb(64, 64, 64);
             liveriesList.ScrollBarRightShift = 0;
-            liveriesList.ScrollBarThicknes = 10;
+            liveriesList.ScrollBarThickness = 10;
             liveriesList.ScrollBarVerticalShift = 0;
             liveriesList.ScrollLocked = false;
             liveriesList.ScrollWheelGrow = 6;

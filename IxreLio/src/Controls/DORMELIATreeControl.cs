@@ -69,7 +69,7 @@ namespace IxreLio.Controls
         {
             int y = 0;
             foreach (DORMELIATreeItem item in m_items)
-                item.RemoveFromVisivleArea();
+                item.RemoveFromVisibleArea();
             foreach (DORMELIATreeItem item in m_items)
             {
                 item.Draw(0, y, ItemsGap);

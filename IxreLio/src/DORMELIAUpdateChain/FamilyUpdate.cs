@@ -46,7 +46,7 @@ namespace IxreLio.DORMELIAUpdateChain
 
             try
             {
-                this.CoreStatus = Settings.Launcher.UMC.IsThereCoreUpdate(Type, family, CoreVersion) == true ? PackageStatus.NeedUpdate : PackageStatus.Actual;
+                this.CoreStatus = Settings.Launcher.UMC.IsThereCoreUpdate(Type, family, CoreVersion) ? PackageStatus.NeedUpdate : PackageStatus.Actual;
             }
             catch (Exception ex)
             {
@@ -243,8 +243,8 @@ namespace IxreLio.DORMELIAUpdateChain
                 this.Version = "";
                 try
                 {
-                    string version = Settings.Launcher.GetInstallationFolder(Aircraft);
-                    this.Version = Settings.Launcher.GetPackageVersion(version);
+                    string folder = Settings.Launcher.GetInstallationFolder(Aircraft);
+                    this.Version = Settings.Launcher.GetPackageVersion(folder);
                 }
                 catch (Exception)
                 {
@@ -257,7 +257,7 @@ namespace IxreLio.DORMELIAUpdateChain
 
                 try
                 {
-                    this.AircraftStatus = Settings.Launcher.UMC.IsThereUpdate(Aircraft, this.Version) == true ? PackageStatus.NeedUpdate : PackageStatus.Actual;
+                    this.AircraftStatus = Settings.Launcher.UMC.IsThereUpdate(Aircraft, this.Version) ? PackageStatus.NeedUpdate : PackageStatus.Actual;
                 }
                 catch (Exception ex)
                 {
@@ -278,7 +278,7 @@ namespace IxreLio.DORMELIAUpdateChain
                     // version is compared.
                     if (Directory.Exists(gsxDir))
                     {
-                        GsxStatus = File.Exists(Settings.GetGsxFile(Aircraft)) == true ? PackageStatus.Actual : PackageStatus.NeedInstall;
+                        GsxStatus = File.Exists(Settings.GetGsxFile(Aircraft)) ? PackageStatus.Actual : PackageStatus.NeedInstall;
                     }
                     else
                     {

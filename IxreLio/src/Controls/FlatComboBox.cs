@@ -195,9 +195,9 @@ namespace IxreLio
             listBox.SelectedIndex = index;
             m_lastSelectedIndex = index;
             // Raised even when the index equals the current selection.
-            var _event = (EventHandler)Events[EVENT_SELECTEDINDEXCHANGED];
-            if (_event != null)
-                _event(this, m_eventArgs);
+            var handler = (EventHandler)Events[EVENT_SELECTEDINDEXCHANGED];
+            if (handler != null)
+                handler(this, m_eventArgs);
         }
 
         public int ItemsCount => listBox.Items.Count;
@@ -332,9 +332,9 @@ namespace IxreLio
                     textBox.Text = " " + listBox.Items[i].ToString();
                     listBox.SelectedIndex = i;
                     m_lastSelectedIndex = i;
-                    var _event = (EventHandler)Events[EVENT_SELECTEDINDEXCHANGED];
-                    if (_event != null)
-                        _event(this, m_eventArgs);
+                    var handler = (EventHandler)Events[EVENT_SELECTEDINDEXCHANGED];
+                    if (handler != null)
+                        handler(this, m_eventArgs);
                     break;
                 }
             }

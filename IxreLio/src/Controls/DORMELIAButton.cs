@@ -246,11 +246,11 @@ namespace IxreLio.Controls
             btnAction.Text = ButtonText;
             btnAction.Font = ButtonFont;
 
-            var switch_ = Get();
-            btnAction.Image = switch_.Image;
-            btnAction.MainColor = switch_.Main;
-            btnAction.MouseDownColor = switch_.MouseDown;
-            btnAction.MouseOverColor = switch_.MouseOver;
+            var appearance = Get();
+            btnAction.Image = appearance.Image;
+            btnAction.MainColor = appearance.Main;
+            btnAction.MouseDownColor = appearance.MouseDown;
+            btnAction.MouseOverColor = appearance.MouseOver;
             btnAction.EnabledTextColor = EnabledTextColor;
             btnAction.DisabledTextColor = DisabledTextColor;
             btnAction.DisabledColor = DisabledButtonColor;

@@ -32,7 +32,7 @@ namespace IxreLio.Controls {
 		public NamedItem<int> SelectedItem {
 			get {
 				if(SelectedIndex < 0 || SelectedIndex > Items.Length - 1) {
-					return new NamedItem<int>(-1, "INVALID VALUE");
+					return new NamedItem<int>(_invalid_id, "INVALID VALUE");
 				} else {
 					return Items[SelectedIndex];
 				}

@@ -48,10 +48,10 @@ namespace IxreLio.Controls {
 			return Family.ID;
 		}
 
-		public override void RemoveFromVisivleArea() {
-            base.RemoveFromVisivleArea();
+		public override void RemoveFromVisibleArea() {
+            base.RemoveFromVisibleArea();
             foreach (DORMELIAAircraftTreeItem aircraft in Aircrafts) {
-                aircraft.RemoveFromVisivleArea();
+                aircraft.RemoveFromVisibleArea();
             }
         }
 
