@@ -253,8 +253,7 @@ namespace IxreLio
 
         public string DORMELIASound(SimType st)
         {
-            string path = DORMELIAData(st)+ _sound;
-            return path;
+            return DORMELIAData(st) + _sound;
         }
 
         public string DORMELIADefaultSounds(SimType st)
@@ -278,8 +277,7 @@ namespace IxreLio
             var item = AirlinesCache.GetSounds(airlineID, st);
             if (item != null)
             {
-                var p = DORMELIASound(st) + item.Name + "\\";
-                return p;
+                return DORMELIASound(st) + item.Name + "\\";
             }
             return "";
         }

@@ -23,10 +23,10 @@ namespace IxreLio
             BackColor = DORMELIASettings.AppearanceSettings.MainColor;
             cbShowChanges.Checked = Launcher.Settings.BehaviorSettings.ShowChangesAndIssues;
             // The title bar's close saves the setting and closes the window.
-            panTitle.OnClose += () => button2_Click(this, System.EventArgs.Empty);
+            panTitle.OnClose += () => SaveAndClose(this, System.EventArgs.Empty);
         }
 
-        private void button2_Click(object sender, System.EventArgs e)
+        private void SaveAndClose(object sender, System.EventArgs e)
         {
             Launcher.Settings.BehaviorSettings.ShowChangesAndIssues = cbShowChanges.Checked;
             Launcher.Settings.Save();
